@@ -40,8 +40,9 @@ namespace usbLan
                 {
                     int num = usbPort.BytesToRead;
                     // Appends at offset byteRead; a reply longer than the 512-byte buffer makes
-                    // Read throw, and the catch keeps only what was stored.
-                    usbPort.Read(tempBuff, byteRead, num);
+                    // Read throw, and the catch keeps only what was stored. A read of 0 bytes
+                    // would wait for data under Mono, so it is skipped.
+                    if (num > 0) usbPort.Read(tempBuff, byteRead, num);
                     if (num == 0)
                     {
                         count++;
