@@ -507,6 +507,7 @@ namespace TorraDor.acquireData
                         else
                         {
                             flag = false;
+                            break;
                         }
                     }
                 }
@@ -613,7 +614,7 @@ namespace TorraDor.acquireData
         /// <param name="serialport"></param>
         /// <param name="orderStr"></param>
         /// <returns></returns>
-        public static string accquireCommandReturn(System.IO.Ports.SerialPort serialport, string orderStr, int waitTime)
+        public static string accquireCommandReturn(System.IO.Ports.SerialPort serialport, string orderStr, int waitTime = 100)
         {
             string returnStr = "";
             try

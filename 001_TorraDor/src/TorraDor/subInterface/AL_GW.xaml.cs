@@ -54,13 +54,13 @@ namespace TorraDor.subInterface
         {
             // Value must parse as a decimal in the current culture, otherwise Convert.ToDecimal
             // throws FormatException. A null Value converts to 0.
-            RENRILIOWorkParameters.newValueRENRILIO = Convert.ToDecimal(vm.Value);
+            EMCWorkParameters.newValueEMC = Convert.ToDecimal(vm.Value);
             // The switch is read from the check box itself, not from the enable field.
             enable = (bool)checkbtn.IsChecked;
 
-            RENRILIOWorkParameters.ALCorAGC = isAlc;
-            if (RENRILIOWorkParameters.ALCorAGC) RENRILIOWorkParameters.newAlcStatusRENRILIO = enable;
-            else RENRILIOWorkParameters.newAgcStatusRENRILIO = enable;
+            EMCWorkParameters.ALCorAGC = isAlc;
+            if (EMCWorkParameters.ALCorAGC) EMCWorkParameters.newAlcStatusEMC = enable;
+            else EMCWorkParameters.newAgcStatusEMC = enable;
             DialogResult = true;
             this.Close();
         }

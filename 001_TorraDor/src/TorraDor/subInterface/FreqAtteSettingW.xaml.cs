@@ -11,7 +11,7 @@ namespace TorraDor.subInterface
         /// Hides Window.DialogResult; ShowDialog's return is not set by it, so callers read this
         /// property.
         /// </summary>
-        public bool DialogResult { get; set; }
+        public new bool? DialogResult { get; set; }
 
         public FreqAtteSettingW(string title, string value, string unit)
         {

@@ -104,7 +104,7 @@ namespace TorraDor.subInterface
             set
             {
                 targetSerielPort = value;
-                RaisePropertyChanged("targetSerielPort");
+                RaisePropertyChanged("TargetSerielPort");
             }
         }
 
@@ -115,7 +115,7 @@ namespace TorraDor.subInterface
             set
             {
                 logSerielPort = value;
-                RaisePropertyChanged("logSerielPort");
+                RaisePropertyChanged("LogSerielPort");
             }
         }
         private string targetBaudrate;
@@ -125,7 +125,7 @@ namespace TorraDor.subInterface
             set
             {
                 targetBaudrate = value;
-                RaisePropertyChanged("targetBaudrate");
+                RaisePropertyChanged("TargetBaudrate");
             }
         }
         private string logBaudrate;
@@ -135,7 +135,7 @@ namespace TorraDor.subInterface
             set
             {
                 logBaudrate = value;
-                RaisePropertyChanged("logBaudrate");
+                RaisePropertyChanged("LogBaudrate");
             }
         }
         /// <summary>
@@ -183,7 +183,7 @@ namespace TorraDor.subInterface
             set
             {
                 usbAEnable = value;
-                RaisePropertyChanged("usbAEnable");
+                RaisePropertyChanged("UsbAEnable");
             }
         }
         /// <summary>

@@ -221,9 +221,9 @@ namespace TorraDor.subInterface
                     var rows = dataGrid.ItemsSource as List<ConfigRow>;
                     for (int row = 0; row < Rows; row++)
                     {
-                        // Rows never edited keep a null Freq and are skipped, so blank rows
+                        // Rows never edited keep an empty Freq and are skipped, so blank rows
                         // between filled ones do not end the upload.
-                        if (rows[row].Freq!=null)
+                        if (!string.IsNullOrEmpty(rows[row].Freq))
                         {
                             string stepid = rows[row].ID; // "1";
                             string frequency = rows[row].Freq; // "10000000";
@@ -242,7 +242,7 @@ namespace TorraDor.subInterface
                                 ErrorDeal.Error2 = "Set Failed!";
                                 break;
                             }
-                            // This runs only for the first row whose Freq is non-null but has a
+                            // This runs only for the first row whose Freq is non-empty but has a
                             // blank field, after every earlier complete row has been sent. The
                             // message depends only on whether row 0 has an empty ID, not on the
                             // row that stopped the loop.

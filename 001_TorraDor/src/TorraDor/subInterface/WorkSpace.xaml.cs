@@ -32,9 +32,9 @@ namespace TorraDor.subInterface
 
         private string[] hintStr = new string[]{"Get Output Status Failed!", "Get Current Frequency Failed!",
             "Get Output Power Level Failed!", "Get ALC Status Failed!","Get Attenuation Value Failed!",
-            "Get Temperature Failed!","Get Current Alarm Failed!"};
+            "Get Temperature Failed!","Get Input Power Failed!","Get Output VSWR Failed!","Get AGC Status Failed!","Get Current Alarm Failed!"};
         private string[] alarmStr = new string[]{"Over Current Alarm!","Current Imbalance Alarm!", "Over Temperature Alarm!", 
-            "Input power Over the Limit Alarm!","Output VSWR Overthe Limit Alarm!" };
+            "Input power Over the Limit Alarm!","Output VSWR Overthe Limit Alarm!","General Alarm!" };
 
         private decimal cuFreqValue = (decimal)18.00;
         private decimal cuAttValue = 0;
@@ -297,8 +297,8 @@ namespace TorraDor.subInterface
                                 // ALC Status //
                                 if (EMCWorkParameters.ALC_BTN_ENABLE)
                                 {
-                                    bool next = (SignalProcesser.Usb ? usbLan.emcBenchtopAmplifier.getAlcStatusUSB(SignalProcesser.SerialPort, ref dfAlcStatus) :
-                                    usbLan.emcBenchtopAmplifier.getAlcStatusTCP(SignalProcesser.TcpSocket, ref dfAlcStatus));
+                                    bool next = (SignalProcesser.Usb ? usbLan.emcBenchtopAmplifier.getAlcStatusUSB(SignalProcesser.SerialPort, out dfAlcStatus) :
+                                    usbLan.emcBenchtopAmplifier.getAlcStatusTCP(SignalProcesser.TcpSocket, out dfAlcStatus));
                                     setAlcCtlStatus(next, dfAlcStatus);
                                 }
                             }
@@ -514,8 +514,8 @@ namespace TorraDor.subInterface
                                 if (EMCWorkParameters.AGC_BTN_ENABLE)
                                 {
                                     bool stus = SignalProcesser.Usb ?
-                                        usbLan.emcBenchtopAmplifier.GetAGCUSB(SignalProcesser.SerialPort, ref EMCWorkParameters.newValueAGC, ref EMCWorkParameters.newCuGain) :
-                                    usbLan.emcBenchtopAmplifier.GetAGCTCP(SignalProcesser.TcpSocket, ref EMCWorkParameters.newValueAGC, ref EMCWorkParameters.newCuGain);
+                                        usbLan.emcBenchtopAmplifier.GetAGCUSB(SignalProcesser.SerialPort, out EMCWorkParameters.newValueAGC, out EMCWorkParameters.newCuGain) :
+                                    usbLan.emcBenchtopAmplifier.GetAGCTCP(SignalProcesser.TcpSocket, out EMCWorkParameters.newValueAGC, out EMCWorkParameters.newCuGain);
 
                                     setAgcStatus(stus, EMCWorkParameters.newValueAGC);
                                 }
@@ -541,8 +541,6 @@ namespace TorraDor.subInterface
                             // sweep at the top of the next slot.
                             if (!allStop && currExceptionCount >= 5)
                             {
-                                // hintStr has only 7 entries, but i can reach 9. A failure in slot
-                                // 7, 8 or 9 therefore indexes past the end of the array.
                                 addRecordToStrCtl(hintStr[i]);
                                 connect_btn_click(null, null);
                                 ErrorDeal.Error = hintStr[i];

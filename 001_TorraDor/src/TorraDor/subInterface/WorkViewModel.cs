@@ -356,30 +356,4 @@ namespace TorraDor.subInterface
             set { inputPWValueBFx = value; RaisePropertyChanged("InputPWValueBFx"); }
         }
     }
-    //自检记录项
-    public class Record : ObeservableObject
-    {
-        /// <summary>
-        /// One self-test entry with id, time and content, all kept as display text.
-        /// </summary>
-        private string id;
-        public string Id
-        {
-            get { return id; }
-            set { id = value; RaisePropertyChanged("Id"); }
-        }
-        private string time;
-        public string Time
-        {
-            get { return time; }
-            set { time = value; RaisePropertyChanged("Time"); }
-        }
-        private string content;
-
-        public string Content
-        {
-            get { return content; }
-            set { content = value; RaisePropertyChanged("Content"); }
-        }
-    }
 }
