@@ -1,3 +1,4 @@
+global using Global1 = USB_Control_Panel.Global;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -324,8 +325,8 @@ namespace USB_Control_Panel
                     // still decoded.
                     for (int i = 0; i < 150; i++)
                     {
-                        bytes_count = cuCOMport.BytesToRead;
-                        cuCOMport.Read(ReadBuffer, readIndex, bytes_count);
+                        bytes_count = cuPortCOM.BytesToRead;
+                        cuPortCOM.Read(ReadBuffer, readIndex, bytes_count);
 
                         if (bytes_count == 0)
                         {

@@ -1,4 +1,3 @@
-using EMCRC;
 using System.Windows;
 using System;
 using System.ComponentModel;

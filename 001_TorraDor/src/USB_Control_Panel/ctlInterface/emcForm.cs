@@ -19,7 +19,7 @@ namespace USB_Control_Panel.ctlInterface
         private bool allStop = false;
         private int operationType;
         private String[] hintStr = { "Get Output Status Failed!", "Get Current Frequency Failed!", "Get Output Power Level Failed!", "Get ALC Status Failed!",
-                                        "Get Attenuation Value Failed!","Get Temperature Failed!","Get Current Alarm Failed!"};
+                                        "Get Attenuation Value Failed!","Get Temperature Failed!","Get Input Power Failed!","Get Output VSWR Failed!","Get AGC Status Failed!","Get Current Alarm Failed!"};
         private String[] alarmStr = { "Over Current Alarm!", "Current Imbalance Alarm!", "Over Temperature Alarm!", "Input power Over the Limit Alarm!", "Output VSWR Overthe Limit Alarm!", "General Alarm!" };
         private bool[] alarmStatus = {false, false, false, false, false, false };
         private Boolean startQuery = false;
@@ -240,8 +240,8 @@ namespace USB_Control_Panel.ctlInterface
                                 if (Global1.ALC_ENABLE)//如果ALC不使能的时候，这个命令不响应
                                 {
                                     decimal alcLevel = 0;
-                                    Boolean tmpboolean = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAlcStatusUSB(Global1.cuCOMport, ref alcLevel) :
-                                                                            usbLan.emcBenchtopAmplifier.getAlcStatusTCP(Global1.cuTCPconnect, ref alcLevel);
+                                    Boolean tmpboolean = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAlcStatusUSB(Global1.cuCOMport, out alcLevel) :
+                                                                            usbLan.emcBenchtopAmplifier.getAlcStatusTCP(Global1.cuTCPconnect, out alcLevel);
                                     setAlcCtlStatus(tmpboolean, alcLevel);
                                 }
                             }
@@ -368,10 +368,10 @@ namespace USB_Control_Panel.ctlInterface
                             {
                                 if (Global1.AGC_ENABLE)//如果AGC不使能的时候，这个命令不响应
                                 {
-                                    // Both values are written into Global1 fields through ref, not
+                                    // Both values are written into Global1 fields through out, not
                                     // into locals of this form.
-                                    Boolean tmpboolean = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.GetAGCUSB(Global1.cuCOMport, ref Global1.newValueAGC, ref Global1.newCuGain) :
-                                         usbLan.emcBenchtopAmplifier.GetAGCTCP(Global1.cuTCPconnect, ref Global1.newValueAGC, ref Global1.newCuGain);
+                                    Boolean tmpboolean = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.GetAGCUSB(Global1.cuCOMport, out Global1.newValueAGC, out Global1.newCuGain) :
+                                         usbLan.emcBenchtopAmplifier.GetAGCTCP(Global1.cuTCPconnect, out Global1.newValueAGC, out Global1.newCuGain);
                                     getAgcStatus(tmpboolean, Global1.newValueAGC,Global1.newCuGain);//获取当前AGC状态
                                 }
                             }
