@@ -274,5 +274,116 @@ namespace Tests
                 dialog.Close();
             }
         }
+
+        static readonly string Tty = Environment.GetEnvironmentVariable("EMC_TTY") ?? "/dev/ttyUSB0";
+
+        /// <summary>The connect form set to LAN, to a device on 127.0.0.1 at the given port.</summary>
+        static formConnect LanConnectForm(int port)
+        {
+            var form = new formConnect();
+            Get<RadioButton>(form, "rbLAN").Checked = true;
+            Get<ComboBox>(form, "cbLocalIP").Text = "127.0.0.1";
+            Get<TextBox>(form, "tbDeviceIP").Text = "127.0.0.1";
+            Get<TextBox>(form, "tbTcpPort").Text = port.ToString();
+            return form;
+        }
+
+        [Fact]
+        public void ConnectFillsGlobalAndOpensMonitoring()
+        {
+            var form = LanConnectForm(Convert.ToInt32(Environment.GetEnvironmentVariable("EMC_PORT") ?? "5100"));
+            form.Show();
+            Get<Button>(form, "btConnect").PerformClick();
+            panel = Application.OpenForms.OfType<emcForm>().Single();
+            Assert.True(Global.connect_s && !Global.isUSBconnect && !form.Visible);
+            Assert.Equal("GALRETRO", Global.currDeviceInfos[4]);
+            Assert.Equal(new[] { 30m, 60m, -20m, 5m }, new[] { Global.min_powerout, Global.max_powerout, Global.min_inpower, Global.max_inpower });
+            Assert.True(Global.VSWR_ENABLE && Global.ALC_ENABLE && Global.AGC_ENABLE && Global.LOG_ENABLE && Global.INPOWER_ENABLE);
+            WaitFor(() => Get<TextBox>(panel, "tb_vswr").Text == "1.20");
+            panel.Close();
+            WaitFor(() => form.Visible && !Global.connect_s);
+            Answer<exitPrompt>(w => Get<Button>(w, "buttonY").PerformClick());
+            form.Close();
+        }
+
+        [Fact]
+        public void ConnectRefusesAnotherMakerOrTooFewFields()
+        {
+            using (var peer = new Peer(Identity.Replace("GALRETRO", "OTHER"), "REMC,0,PN-1,SN-2,GALRETRO"))
+            using (var form = LanConnectForm(peer.Port))
+            {
+                form.Show();
+                Global.connect_s = false;
+                var hints = Answer<hintsForm>(Close);
+                Get<Button>(form, "btConnect").PerformClick();
+                Get<Button>(form, "btConnect").PerformClick();
+                Assert.Equal(2, hints.Count);
+                Assert.False(Global.connect_s);
+                Assert.Equal(new[] { "Get52Device46Information;", "Get52Device46Information;" }, peer.Received);
+            }
+        }
+
+        [Fact]
+        public void ModuleMaskAndOldFirmwareSetFlagsAndRanges()
+        {
+            using (var peer = new Peer("5", "25.5,55", "-10,3", "E2", "E2", "E2"))
+            using (var form = LanConnectForm(peer.Port))
+            {
+                Global.isUSBconnect = false;
+                Global.localIP = Global.ctlPort = "127.0.0.1";
+                Global.ctlBaud = peer.Port;
+                Action step = () =>
+                {
+                    typeof(formConnect).GetMethod("getFunctionModules", Private).Invoke(form, null);
+                    typeof(formConnect).GetMethod("getPowerRange", Private).Invoke(form, null);
+                };
+                step();
+                Assert.Equal(new[] { true, false, true, false, false }, new[] { Global.VSWR_ENABLE, Global.ALC_ENABLE, Global.AGC_ENABLE, Global.LOG_ENABLE, Global.INPOWER_ENABLE });
+                Assert.Equal(new[] { 25.5m, 55m, -10m, 3m }, new[] { Global.min_powerout, Global.max_powerout, Global.min_inpower, Global.max_inpower });
+                Global.VSWR_ENABLE = Global.INPOWER_ENABLE = true;
+                step();
+                Assert.False(Global.VSWR_ENABLE || Global.AGC_ENABLE || Global.INPOWER_ENABLE);
+                Assert.Equal(new[] { 30m, 60m, -20m, 5m }, new[] { Global.min_powerout, Global.max_powerout, Global.min_inpower, Global.max_inpower });
+            }
+        }
+
+        /// <summary>Runs formDownload's upgrade of the given hex file over the stand-in's serial link; gives the hints shown.</summary>
+        List<string> Upgrade(string hex)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "emc_1.0.hex");
+            File.WriteAllText(path, hex);
+            Global.currDeviceInfos = Identity.Split(',');
+            Global.connect_s = true;
+            Global.deviceCode = 0;
+            Global.ctlPort = Tty;
+            Global.ctlBaud = 115200;
+            var shown = new List<string>();
+            Answer<warningPrompt>(w => Get<Button>(w, "buttonY").PerformClick());
+            Answer<hintsForm>(h => { shown.Add(Get<TextBox>(h, "tbHints").Text); Close(h); });
+            using (var form = new formDownload())
+            {
+                form.Show();
+                Get<ComboBox>(form, "cb_port").Text = Tty;
+                Get<ComboBox>(form, "cbbBaudrate").Text = "115200";
+                Get<TextBox>(form, "tbPath").Text = path;
+                Get<Button>(form, "btnStart").PerformClick();
+            }
+            return shown;
+        }
+
+        [Fact]
+        public void FirmwareUpgradeOfAHexFileSucceeds()
+        {
+            string hex = ":020000040800F2\n";
+            for (int k = 0; k < 8; k++)
+                hex += $":10{k * 16:X4}00{new string('A', 32)}00\n";
+            Assert.Equal(new[] { "Upgrade Successful!\r\nPlease restart the device!" }, Upgrade(hex + ":00000001FF\n"));
+        }
+
+        [Fact]
+        public void FirmwareUpgradeRefusesAWrongHexFile()
+        {
+            Assert.Equal(new[] { "Please confirm the hex file path is correct!", "The hex file is wrong!" }, Upgrade("not a hex file\n"));
+        }
     }
 }

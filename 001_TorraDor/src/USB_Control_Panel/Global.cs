@@ -326,7 +326,8 @@ namespace USB_Control_Panel
                     for (int i = 0; i < 150; i++)
                     {
                         bytes_count = cuPortCOM.BytesToRead;
-                        cuPortCOM.Read(ReadBuffer, readIndex, bytes_count);
+                        // A read of 0 bytes would wait for data under Mono, so it is skipped.
+                        if (bytes_count > 0) cuPortCOM.Read(ReadBuffer, readIndex, bytes_count);
 
                         if (bytes_count == 0)
                         {
