@@ -13,7 +13,7 @@ namespace EmcAmplifier
 {
     static class Program
     {
-        static readonly Encoding Latin1 = Encoding.GetEncoding(28591); // one char per byte
+        internal static readonly Encoding Latin1 = Encoding.GetEncoding(28591); // one char per byte
 
         static void Main(string[] args)
         {
@@ -124,7 +124,7 @@ namespace EmcAmplifier
                 text.Clear();
                 string reply = device.Handle(cmd);
                 if (cmd.Trim().Equals("StartUpdateFW;", StringComparison.OrdinalIgnoreCase)) boot = true;
-                if (!string.IsNullOrEmpty(reply)) Send(Encoding.GetEncoding(28591).GetBytes(reply));
+                if (!string.IsNullOrEmpty(reply)) Send(Program.Latin1.GetBytes(reply));
             }
         }
 

@@ -44,8 +44,8 @@ namespace USB_Control_Panel
         private string sendOrder(string orderStr)
         {
             if (Global.isUSBconnect)
-                return Global.sendOrderUSB(Global.ctlPort, Global.ctlBaud, orderStr).TrimEnd('\0');
-            return Global.sendOrderTCP(Global.localIP, Global.ctlPort, Global.ctlBaud, orderStr).TrimEnd('\0');
+                return Global.sendOrderUSB(Global.ctlPort, Global.ctlBaud, orderStr);
+            return Global.sendOrderTCP(Global.localIP, Global.ctlPort, Global.ctlBaud, orderStr);
         }
 
         private void btConnect_Click(object sender, EventArgs e)
