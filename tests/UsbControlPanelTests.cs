@@ -134,10 +134,14 @@ namespace Tests
             using (var peer = new Peer("18-40", "0-31.5", "SS:1"))
             {
                 var form = OpenPanel(peer, false);
+                // The operation thread's line is written on the UI thread: Mono's WinForms deadlocks otherwise.
+                var writers = new List<Thread>();
+                Get<TextBox>(form, "tbAlarmInfo").TextChanged += (s, e) => writers.Add(Thread.CurrentThread);
                 Get<Button>(form, "btRFout").PerformClick();
                 WaitFor(() => Record(form).Contains("Set RF-Output ON Successful!"));
                 Assert.Equal("EMC:SetOutputStatus 1;", peer.Received.Last());
                 Assert.True(Get<bool>(form, "rfOutputStatus"));
+                Assert.All(writers, t => Assert.Same(Thread.CurrentThread, t));
             }
         }
 

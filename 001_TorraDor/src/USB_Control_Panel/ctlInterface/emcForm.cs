@@ -1055,6 +1055,11 @@ namespace USB_Control_Panel.ctlInterface
         /// </summary>
         private void addRecordToStrCtl(String strs)
         {
+            if (InvokeRequired)//a worker thread hands the line to the UI thread
+            {
+                try { BeginInvoke(new Action<String>(addRecordToStrCtl), strs); } catch (InvalidOperationException) { }
+                return;
+            }
             String newLine;
             DateTime dt = System.DateTime.Now;
             dt = dt.ToLocalTime();
