@@ -56,10 +56,9 @@ namespace usbLan
             catch
             { }
             //UTF8 encoding
-            rtnStr = Encoding.UTF8.GetString(tempBuff).TrimEnd('\n');
+            rtnStr = Encoding.UTF8.GetString(tempBuff, 0, byteRead).TrimEnd('\n');
 
-            // Unused buffer bytes stay zero, so the string ends in '\0' padding; the callers trim
-            // it before parsing.
+            // Only the bytes read are decoded, so the unused, zeroed rest of the buffer is left out.
             return rtnStr;
         }
 

@@ -138,9 +138,14 @@ namespace usbLan
 
             //Connect LAN interfaces with product
             IAsyncResult result = tcpConnect.BeginConnect(productIP, productPort, null, null);
-            // Waits at most 2 s; the socket is returned even if the connection has not completed,
-            // and no EndConnect is called.
+            // Waits at most 2 s; a connection refused or not made by then closes the socket and
+            // throws, as a failed open.
             result.AsyncWaitHandle.WaitOne(2000, true);//Connect time set
+            if (!tcpConnect.Connected)
+            {
+                tcpConnect.Close();
+                throw new SocketException((int)SocketError.TimedOut);
+            }
 
             return tcpConnect;
         }
