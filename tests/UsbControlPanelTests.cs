@@ -194,12 +194,17 @@ namespace Tests
             using (var peer = new Peer("18-40", "0-31.5", "AGC:1,30.0"))
             {
                 var form = OpenPanel(peer, false);
-                Answer<SetAgcEMC>(d => { Get<CheckBox>(d, "cbStatus").Checked = true; Get<NumericUpDown>(d, "nudValue").Value = 30m; Get<Button>(d, "btOK").PerformClick(); });
+                var shown = new List<decimal>();
+                Answer<SetAgcEMC>(d => { shown.Add(Get<NumericUpDown>(d, "nudValue").Value); Get<CheckBox>(d, "cbStatus").Checked = true; Get<NumericUpDown>(d, "nudValue").Value = 30m; Get<Button>(d, "btOK").PerformClick(); });
                 Get<Button>(form, "bt_agc").PerformClick();
                 WaitFor(() => Record(form).Contains("Set AGC(30.0dB,ON) Successful!"));
                 Assert.Equal("EMC:SetAGC 1,30.0;", peer.Received.Last());
                 Assert.Equal("AGC Status", Get<Label>(form, "lb_alc").Text);
-                Assert.Equal("30.0 dB", Get<Label>(form, "lbALCvalue").Text);
+                // the dialog starts from the AGC level (0.0 dB), not the ALC one (45.0 dBm), and the
+                // new level goes to the AGC labels
+                Assert.Equal(new[] { 0m }, shown);
+                Assert.Equal("30.0 dB", Get<Label>(form, "lb_AgcValue").Text);
+                Assert.Equal("45.0 dBm", Get<Label>(form, "lbALCvalue").Text);
             }
         }
 
@@ -382,6 +387,34 @@ namespace Tests
             for (int k = 0; k < 8; k++)
                 hex += $":10{k * 16:X4}00{new string('A', 32)}00\n";
             Assert.Equal(new[] { "Upgrade Successful!\r\nPlease restart the device!" }, Upgrade(hex + ":00000001FF\n"));
+        }
+
+        [Fact]
+        public void HexRecordsAfterAnAddressGapStartANewBlock()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, ":020000040800F2\n:04000000AAAAAAAA00\n:04000400BBBBBBBB00\n:04010000CCCCCCCC00\n:00000001FF\n");
+            using (var form = new formDownload())
+            {
+                var rows = (string[,])typeof(formDownload).GetMethod("hexAnalysis", Private).Invoke(form, new object[] { path });
+                Assert.Equal(new[] { "08000000", "AAAAAAAABBBBBBBB", "08000100", "CCCCCCCC" }, new[] { rows[0, 0], rows[0, 1], rows[1, 0], rows[1, 1] });
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void TcpOrderToARefusingDeviceIsAFailureAndSerialRepliesCarryNoPadding()
+        {
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            Assert.Equal("Failure", Global.sendOrderTCP("127.0.0.1", "127.0.0.1", port, "Reset;"));
+            using (var port2 = new System.IO.Ports.SerialPort(Tty, 115200) { ReadTimeout = 100 })
+            {
+                port2.Open();
+                Assert.Matches(@"^\d{14}$", logOperation.getTime(port2));
+            }
         }
 
         [Fact]

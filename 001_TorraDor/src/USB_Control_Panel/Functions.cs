@@ -122,9 +122,10 @@ namespace USB_Control_Panel
             try
             {
                 // The whole EEPROM image is read first, so only the four CBUS fields change and
-                // every other setting is written back as read.
+                // every other setting is written back as read; a failed read writes nothing.
                 ftStatus = cuFtdiDevice.ReadFT232REEPROM(cuftInfo);
                 opRet = (ftStatus == FTDI.FT_STATUS.FT_OK);
+                if (!opRet) return false;
                 // read default EEPROM then modify then write
                 cuftInfo.Cbus0 = 0x0A;
                 cuftInfo.Cbus1 = 0x0A;
@@ -132,8 +133,8 @@ namespace USB_Control_Panel
                 cuftInfo.Cbus3 = 0x0A;
                 // write back
                 ftStatus = cuFtdiDevice.WriteFT232REEPROM(cuftInfo);
-                // Later steps still run after a failure. opRet only reports whether all three
-                // calls returned FT_OK.
+                // The reset still runs after a failed write. opRet only reports whether all
+                // three calls returned FT_OK.
                 opRet &= (ftStatus == FTDI.FT_STATUS.FT_OK);
                 // reset 
                 ftStatus = cuFtdiDevice.ResetDevice();
@@ -209,10 +210,14 @@ namespace USB_Control_Panel
             {
                 // Opens the device at cuFTindex and closes it on every path, so a handle the
                 // caller opened earlier on cuFtdiDevice is closed too.
-                cuFtdiDevice.OpenByIndex(Convert.ToUInt32(cuFTindex));
+                ftStatus = cuFtdiDevice.OpenByIndex(Convert.ToUInt32(cuFTindex));
+                opRet = (ftStatus == FTDI.FT_STATUS.FT_OK);
                 // Starts from the current pin states, so pins not listed in CbusNumber keep their
-                // level.
-                cuFtdiDevice.GetPinStates(ref cuModeStatus);
+                // level. They read back as levels only, so the upper nibble is set to keep all
+                // four pins outputs.
+                ftStatus = cuFtdiDevice.GetPinStates(ref cuModeStatus);
+                opRet &= (ftStatus == FTDI.FT_STATUS.FT_OK);
+                cuModeStatus |= 0xF0;
                 // set 
                 byte temp = 0;
                 // CbusNumber and level are read in parallel. A level array shorter than CbusNumber
@@ -232,8 +237,8 @@ namespace USB_Control_Panel
                     }
                     cuModeStatus = (level[i] ? Convert.ToByte(cuModeStatus | temp) : Convert.ToByte(cuModeStatus & temp));
                 }
-                cuFtdiDevice.SetBitMode(cuModeStatus, 0x20);//FT_BITMODE_CBUS_BITBANG 
-                opRet=true;
+                ftStatus = cuFtdiDevice.SetBitMode(cuModeStatus, 0x20);//FT_BITMODE_CBUS_BITBANG 
+                opRet &= (ftStatus == FTDI.FT_STATUS.FT_OK);
             }
             catch 
             {

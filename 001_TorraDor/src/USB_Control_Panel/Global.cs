@@ -301,7 +301,7 @@ namespace USB_Control_Panel
             recStr = "";
             try
             {            
-                // A reply is gathered into this buffer and decoded whole.
+                // A reply is gathered into this buffer, and the bytes read are decoded.
                 byte[] ReadBuffer = new byte[1024];
 
                 #region Thread.Sleep is very important!!
@@ -349,7 +349,7 @@ namespace USB_Control_Panel
                 catch
                 { }
                 // Convert output to string format
-                recStr = System.Text.Encoding.UTF8.GetString(ReadBuffer).TrimEnd('\n');
+                recStr = System.Text.Encoding.UTF8.GetString(ReadBuffer, 0, readIndex).TrimEnd('\n');
                 // True whenever decoding is reached, however many bytes came in.
                 opRet = true;
             }
@@ -478,10 +478,10 @@ namespace USB_Control_Panel
 
             //Connection with sever in asynchronous mode
             IAsyncResult connResult = clientSocket.BeginConnect(productIP, productPort, null, null);
-            // Waits at most 1 s for the connection. If it has not completed by then, "Failure" is
-            // returned.
+            // Waits at most 1 s for the connection. If it has not been made by then, the socket is
+            // closed and "Failure" is returned.
             connResult.AsyncWaitHandle.WaitOne(1000, true);
-            if (connResult.IsCompleted)
+            if (connResult.IsCompleted && clientSocket.Connected)
             {
                 try
                 {
@@ -510,6 +510,7 @@ namespace USB_Control_Panel
             }
             else
             {
+                clientSocket.Close();
                 retMsg = "Failure";
             }
             return retMsg;

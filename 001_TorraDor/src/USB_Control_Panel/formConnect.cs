@@ -80,6 +80,8 @@ namespace USB_Control_Panel
             // the monitoring form opens the link itself; when it closes, this form is back
             Form monitor = new ctlInterface.emcForm();
             monitor.Disposed += (s, a) => { Global.connect_s = false; Global.connectstate = false; this.Show(); };
+            // a monitoring form that could not open the link has closed itself already
+            if (monitor.IsDisposed) { Global.connect_s = false; Global.connectstate = false; return; }
             this.Hide();
             monitor.Show();
         }

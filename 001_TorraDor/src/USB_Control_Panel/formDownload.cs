@@ -98,9 +98,9 @@ namespace USB_Control_Panel
 
             if(DialoUpdate.DialogResult == DialogResult.Yes)
             {
-                // Only deviceCode 0 gets this text command, sent 8N1. ReadByte uses the default
-                // infinite timeout, so it blocks until one byte arrives, and that byte is
-                // discarded.
+                // Only deviceCode 0 gets this text command, sent 8N1. ReadByte waits up to 1 s for
+                // one byte, which is discarded; a device that does not answer then fails the
+                // handshake.
                 if (Global1.deviceCode == 0)
                 {
                     string orderUpdateFW = "StartUpdateFW;";
@@ -110,10 +110,11 @@ namespace USB_Control_Panel
                     updatePort.Parity = Parity.None;
                     updatePort.DataBits = 8;
                     updatePort.StopBits = StopBits.One;
+                    updatePort.ReadTimeout = 1000;
                     updatePort.Open();
                     updatePort.Write(orderUpdateFW);
                     System.Threading.Thread.Sleep(100);
-                    updatePort.ReadByte();
+                    try { updatePort.ReadByte(); } catch (TimeoutException) { }
                     updatePort.Close();
                 }
 
@@ -231,6 +232,7 @@ namespace USB_Control_Panel
                                         byte[] dataAddrH = { 0x1f, 0xff, 0xf8, 0x00, 0x18 };
                                         byte[] data = { 0x0f, 0xa5, 0x5a, 0xff, 0x00, 0xff, 0x00, 0xff, 0x00, 0xff, 0x00, 0xff, 0x00, 0xff, 0x00, 0xff, 0x00, 0x0f };
                                         isSetuart = writeMemeroy(COMport, dataAddrH, data);
+                                        if (!isSetuart) result = 6;
 
                                     }
 
@@ -326,10 +328,10 @@ namespace USB_Control_Panel
                                     System.Threading.Thread.Sleep(10);
                                     string strReturn = "";
                                     // Waits up to 15 s, checking once per second and advancing the
-                                    // bar one step each time.
+                                    // bar one step each time, up to its maximum.
                                     for (int i1 = 0; i1 < 15; i1++)
                                     {
-                                        pbBar.Value += 1;
+                                        pbBar.Value = Math.Min(pbBar.Value + 1, pbBar.Maximum);
                                         System.Threading.Thread.Sleep(1000);
                                         Global1.receiveStrCOM(Global1.cuCOMport, out strReturn);
                                         if (strReturn.Length > 0) break;
@@ -338,11 +340,15 @@ namespace USB_Control_Panel
                                     
                                     // An empty reply makes Substring throw, which the catch
                                     // reports as result 7. A reply starting with s or S fills the
-                                    // bar.
+                                    // bar; any other reply is result 7 too.
                                     if (String.Compare(strReturn.Substring(0, 1), "s", true) == 0)
                                     {
                                         result = 0;
                                         pbBar.Value = pbBar.Maximum;
+                                    }
+                                    else
+                                    {
+                                        result = 7;
                                     }
 
                                 }
@@ -508,7 +514,8 @@ namespace USB_Control_Panel
                 string[] hexStr = File.ReadAllLines(hexPath);
                 hexData = new string[hexStr.Length + 1, 2];
 
-                dataBuffer = new string[hexStr.Length, 2];
+                // Room for the entries a new block after an address gap leaves empty.
+                dataBuffer = new string[hexStr.Length * 8, 2];
 
 
                 string changingAddr = "0000";
@@ -535,6 +542,10 @@ namespace USB_Control_Panel
                     else if (strType == "00")
                     {
                         strAddr = changingAddr + strAddr;
+                        // A record that does not follow on from the one before starts a new block,
+                        // so the data of each block lies at consecutive addresses from its first.
+                        if (dataCnt % 8 != 0 && Convert.ToInt64(strAddr, 16) != Convert.ToInt64(dataBuffer[dataCnt - 1, 0], 16) + dataBuffer[dataCnt - 1, 1].Length / 2)
+                            dataCnt += 8 - dataCnt % 8;
 
                         dataBuffer[dataCnt, 0] = strAddr;
                         dataBuffer[dataCnt, 1] = strData;
@@ -542,9 +553,11 @@ namespace USB_Control_Panel
                         dataCnt++;
                     }
                 }
+                // The blocks are counted over the entries filled, not the lines read.
+                hexStr = new string[dataCnt];
 
-                // The block count comes from the line count. For example, 20 lines give 3 blocks
-                // covering entries 0–7, 8–15 and 16–19.
+                // The block count comes from the entry count. For example, 20 entries give 3
+                // blocks covering entries 0–7, 8–15 and 16–19.
                 string[] str128HigData = new string[hexStr.Length / 8 + 1];
                 string[] str128LowAddr = new string[hexStr.Length / 8 + 1];
 
@@ -565,7 +578,7 @@ namespace USB_Control_Panel
 
                 for (int i = 0; i < hexStr.Length / 8 + 1; i++)
                 {
-                    // The last block takes the remainder. When the line count is a multiple of 8,
+                    // The last block takes the remainder. When the entry count is a multiple of 8,
                     // the extra block gets no entries and stays null, and the caller skips it.
                     if (i == hexStr.Length / 8)
                     {

@@ -20,13 +20,15 @@ namespace USB_Control_Panel
         {
             SolidBrush sb = null;
             Rectangle rec = new Rectangle(0, 0, this.Width, this.Height);
-            e.Graphics.FillRectangle(new SolidBrush(this.BackColor), 1, 1, rec.Width - 2, rec.Height - 2);
+            using (SolidBrush back = new SolidBrush(this.BackColor))
+                e.Graphics.FillRectangle(back, 1, 1, rec.Width - 2, rec.Height - 2);
             rec.Height -= 4;
             // The fill is proportional to Value/Maximum, less a 4 px inset. For example, Width
             // 200, Value 50 and Maximum 100 gives a 96 px fill.
             rec.Width = (int)(rec.Width * ((double)Value / Maximum)) - 4;
             sb = new SolidBrush(this.ForeColor);
             e.Graphics.FillRectangle(sb, 2, 2, rec.Width, rec.Height);
+            sb.Dispose();
         }
         protected override void Dispose(bool disposing)
         {

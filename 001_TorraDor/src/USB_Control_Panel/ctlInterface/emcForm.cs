@@ -70,6 +70,8 @@ namespace USB_Control_Panel.ctlInterface
             // The connection is opened on the UI thread before InitialThread starts, so every
             // worker finds cuCOMport or cuTCPconnect already set.
             openCurrConnect();
+            // A failed connect has already closed the form, and nothing is queried.
+            if (IsDisposed) return;
             Thread myThread1 = new Thread(new ParameterizedThreadStart(InitialThread)); //新建线程对象
             myThread1.Start("str2");//启动线程
         }
@@ -617,7 +619,7 @@ namespace USB_Control_Panel.ctlInterface
                                     System.Threading.Thread.Sleep(10);
                                     operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str1);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus = Global1.sendStrCOM(Global1.cuCOMport, str3);
+                                    operationStatus &= Global1.sendStrCOM(Global1.cuCOMport, str3);
                                     System.Threading.Thread.Sleep(10);
                                     operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str2);
                                 }
@@ -772,8 +774,8 @@ namespace USB_Control_Panel.ctlInterface
             }
 
             lbALCstatus.Text = (alcStatus) ? "ON" : "OFF";
-            // This back colour is the on/off state that btALCset_Click and bt_agc_Click read back
-            // when they open their dialogs. RoyalBlue means on.
+            // This back colour is the on/off state that btALCset_Click reads back when it opens
+            // its dialog. RoyalBlue means on.
             lbALCvalue.BackColor = (alcStatus) ? Color.RoyalBlue : Color.LightGray;
 
             lbALCvalue.Text = alcValue.ToString("F1") + " dBm";
@@ -828,8 +830,8 @@ namespace USB_Control_Panel.ctlInterface
 
 
         /// <summary>
-        /// Called after a confirmed AGC set. It writes the on/off colour and value into lbALCvalue,
-        /// the label the ALC and AGC buttons read their state from.
+        /// Called after a confirmed AGC set. It writes the on/off colour and value into lb_AgcValue,
+        /// the label the AGC button reads its state from.
         /// </summary>
         private void setAgcStatus(Boolean agcstatus, decimal agcvalue)
         {
@@ -851,11 +853,11 @@ namespace USB_Control_Panel.ctlInterface
                 lb_CuGain.Visible = false;
             }
 
-            lbALCstatus.Text = (agcstatus) ? "ON" : "OFF";
-            lbALCvalue.BackColor = (agcstatus) ? Color.RoyalBlue : Color.LightGray;
+            lb_AgcStatus.Text = (agcstatus) ? "ON" : "OFF";
+            lb_AgcValue.BackColor = (agcstatus) ? Color.RoyalBlue : Color.LightGray;
 
-            lbALCvalue.Text = agcvalue.ToString("F1") + " dB";
-            lbALCvalue.Refresh();
+            lb_AgcValue.Text = agcvalue.ToString("F1") + " dB";
+            lb_AgcValue.Refresh();
         }
 
         //开始、停止监测数
@@ -1184,8 +1186,8 @@ namespace USB_Control_Panel.ctlInterface
                 formHint.ShowDialog();
                 return;
             }
-            Boolean alcStatus = (lbALCvalue.BackColor == Color.RoyalBlue) ? true : false;
-            String alcValue = lbALCvalue.Text.Split(' ')[0];
+            Boolean alcStatus = (lb_AgcValue.BackColor == Color.RoyalBlue) ? true : false;
+            String alcValue = lb_AgcValue.Text.Split(' ')[0];
             subInterface.SetAgcEMC formAGCset = new subInterface.SetAgcEMC(alcStatus, alcValue);
             formAGCset.ShowDialog();
             if (formAGCset.DialogResult == DialogResult.Yes)
