@@ -26,6 +26,12 @@ namespace Tests
                 Assert.Equal("GALRETRO", rec.Split(',')[4]);
                 Assert.Equal(new[] { "Get52Device46Information;" }, peer.Received);
             }
+            // a device that refuses the connection
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            Assert.Equal("Failure", SignalProcesser.sendOrderTCP("127.0.0.1", "127.0.0.1", port, "Reset;"));
         }
 
         [Fact]
@@ -71,13 +77,30 @@ namespace Tests
             File.WriteAllLines(path, new[] { ":020000040800F2", ":FF000000" + string.Concat(Enumerable.Repeat("11", 255)) + "00",
                 ":0300FF00010203F7", ":00000001FF" });
             var pp = new PagePacket();
-            pp.praseFile(path);
+            Assert.True(pp.praseFile(path));
             File.Delete(path);
             Assert.Equal(2, pp.Packets.Count);
             Assert.Equal(new byte[] { 8, 0, 1, 0 }, pp.Packets[1].Address);
             Assert.Equal(new byte[] { 0x11, 1, 2, 3, 0xFF }, new[] { pp.Packets[0].Data[254], pp.Packets[0].Data[255], pp.Packets[1].Data[0], pp.Packets[1].Data[1], pp.Packets[1].Data[2] });
             Assert.Equal(2 ^ 3 ^ 0xFF, pp.Packets[1].CheckSum);
             Assert.Equal(9, pp.Packets[1].AddressCheckSum);
+        }
+
+        [Fact]
+        public void SetCbusOutSetsEveryListedPinAndFailsWithoutADevice()
+        {
+            ft232Ctl.cuFTindex = 0;
+            Assert.True(ft232Ctl.setCBUSxOut(new[] { 0 }, new[] { true }));
+            Assert.True(ft232Ctl.setCBUSxOut(new[] { 1, 2 }, new[] { true, true }));
+            byte pins = 0;
+            ft232Ctl.cuFtdiDevice.OpenByIndex(0);
+            ft232Ctl.cuFtdiDevice.GetPinStates(ref pins);
+            ft232Ctl.cuFtdiDevice.Close();
+            Assert.Equal(0x07, pins);
+            ft232Ctl.cuFTindex = 99;
+            Assert.False(ft232Ctl.setCBUSxOut(new[] { 0 }, new[] { false }));
+            USB_Control_Panel.ft232Ctl.cuFTindex = 99;
+            Assert.False(USB_Control_Panel.ft232Ctl.setCBUSxOut(new[] { 0 }, new[] { false }));
         }
 
         [Fact]
@@ -110,7 +133,7 @@ namespace Tests
             {
                 port.Open();
                 Assert.True(logOperation.calTime(port, ""));
-                Assert.Matches("^[0-9]{14}", logOperation.getTime(port));
+                Assert.Matches("^[0-9]{14}$", logOperation.getTime(port));
                 string[] files = logOperation.listFiles(port);
                 string[] lines = logOperation.readFile(port, files[0].Split(',')[0]);
                 Assert.StartsWith("A", lines[0]);

@@ -85,7 +85,7 @@ namespace TorraDor
             {
                 vm.LoaclIpAddresses.Add(item);
             }
-            vm.LoaclIpAddress = vm.LoaclIpAddresses[0];
+            if (vm.LoaclIpAddresses.Count > 0) vm.LoaclIpAddress = vm.LoaclIpAddresses[0];
         }
         void refreshCOMs()
         {
@@ -141,8 +141,8 @@ namespace TorraDor
             work.Left = this.Left;
             work.Top = this.Top;
             work.BackEvent += backEvent;
-            work.ShowDialog();
             this.Hide();
+            work.ShowDialog();
         }
 
 

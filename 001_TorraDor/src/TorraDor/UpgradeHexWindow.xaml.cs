@@ -237,15 +237,32 @@ namespace TorraDor
                                     spPortCheck.PortName = vm.SerielPort = com_array[1];
                                 else if (vm.SerielPort == "SG")
                                     spPortCheck.PortName = vm.SerielPort = com_array[2];
+                                else
+                                    spPortCheck.PortName = vm.SerielPort;
 
                                 spPortCheck.BaudRate = Convert.ToInt32(vm.Baudrate);
                                 spPortCheck.Parity = System.IO.Ports.Parity.None;
                                 spPortCheck.DataBits = 8;
                                 spPortCheck.StopBits = System.IO.Ports.StopBits.One;
-                                spPortCheck.Open();
-                                spPortCheck.Write(CheckSmString);
-                                Thread.Sleep(100);
-                                spPortCheck.Close();
+                                try
+                                {
+                                    spPortCheck.Open();
+                                    spPortCheck.Write(CheckSmString);
+                                    Thread.Sleep(100);
+                                    spPortCheck.Close();
+                                }
+                                catch (Exception)
+                                {
+                                    // A busy or missing port ends the download here, with the
+                                    // window enabled again.
+                                    Dispatcher.Invoke(() =>
+                                    {
+                                        ErrorDeal.Error = "The port may be occupied!";
+                                        IsEnabled = true;
+                                    });
+                                    isDownloading = false;
+                                    return;
+                                }
 
                                 int E2 = 6;
                                 // The index into this table is the result code E2. 0 is success, 5
@@ -359,13 +376,14 @@ namespace TorraDor
                                                                     }
                                                                 }
                                                                 // A final block goes to a fixed address only after
-                                                                // every group was acknowledged. Its reply is held in
-                                                                // ack but does not change E2.
+                                                                // every group was acknowledged. A refused final block
+                                                                // sets E2 to 6.
                                                                 if (E2 == 0)
                                                                 {
                                                                     byte[] addr = { 0x1F, 0xFF, 0xF8, 0x00, 0x18 };
                                                                     byte[] data = { 0x0F, 0xA5, 0x5A, 0xFF, 0x00, 0xFF, 0x00, 0xFF, 0x00, 0xFF, 0x00, 0xFF, 0x00, 0xFF, 0x00, 0xFF, 0x00, 0x0F };
                                                                     ack = writeMemeroy(spPort, addr, data);
+                                                                    if (!ack) E2 = 6;
                                                                 }
                                                             }
                                                             else
@@ -428,9 +446,8 @@ namespace TorraDor
                                                                 addr[4] = packet.Packets[i].AddressCheckSum;
                                                                 Array.Copy(packet.Packets[i].Address, 0, addr, 0, 4);
                                                                 bool ack = writeMemeroyH7(spPort, addr, data);
-                                                                // A failed page sets E2 to 6 but does not stop the
-                                                                // loop. A later page that is acknowledged resets E2
-                                                                // to 0, so only the last page decides the result.
+                                                                // A failed page sets E2 to 6 and stops the loop, so
+                                                                // no later page can reset it to success.
                                                                 if (ack)
                                                                 {
                                                                     E2 = 0;
@@ -439,6 +456,7 @@ namespace TorraDor
                                                                 else
                                                                 {
                                                                     E2 = 6;
+                                                                    break;
                                                                 }
                                                             }
                                                         }
@@ -482,6 +500,7 @@ namespace TorraDor
                                             spPort.Close();
                                             Console.WriteLine(exc.Message);
                                         }
+                                        spPort.Close();
                                     }
                                     else
                                     {
@@ -591,7 +610,8 @@ namespace TorraDor
                 {
                     string[] hexdata = File.ReadAllLines(@hexPath);
                     arr_rt = new string[hexdata.Length + 1, 2];
-                    arr = new string[hexdata.Length, 2];
+                    // Room for the entries a new group after an address gap leaves empty.
+                    arr = new string[hexdata.Length * 8, 2];
                     string baseAddr = "0000";
                     byte[] baseAddrByte = new byte[4];
                     int len = 0;
@@ -610,14 +630,19 @@ namespace TorraDor
                         else if (type == "00")
                         {
                             addr = baseAddr + addr;
+                            // A record that does not follow on from the one before starts a new
+                            // group, so the data of each group lies at consecutive addresses.
+                            if (len % 8 != 0 && Convert.ToInt64(addr, 16) != Convert.ToInt64(arr[len - 1, 0], 16) + arr[len - 1, 1].Length / 2)
+                                len += 8 - len % 8;
                             arr[len, 0] = addr;
                             arr[len, 1] = data;
                             len++;
                         }
                     }
+                    // The groups are counted over the entries filled, not the lines read.
+                    // Example: 17 entries give 3 groups.
+                    hexdata = new string[len];
 
-                    // Groups are counted from all lines, not just data records, so trailing groups
-                    // can stay null. Example: 17 lines gives 3 groups.
                     string[] allData = new string[hexdata.Length / 8 + 1];//每8条数据记录为一组，存储一次
                     string[] allAdress = new string[hexdata.Length / 8 + 1];
                     //读取所有需要写地址的首地址
@@ -638,7 +663,7 @@ namespace TorraDor
                     //读取所有地址的数据
                     for (int i = 0; i < hexdata.Length / 8 + 1; i++)
                     {
-                        // The last group takes only the leftover records. When the line count is a
+                        // The last group takes only the leftover records. When the entry count is a
                         // multiple of 8, this is an empty group.
                         if (i == (hexdata.Length / 8))
                         {
@@ -718,8 +743,7 @@ namespace TorraDor
                     };
 
                 // Reads the given number of bytes, reversing them when there are several. It
-                // returns true whenever the read does not throw, even if no byte matches the
-                // expected value.
+                // returns true only when one of them is the expected value.
                 Func<byte[], int, int, int, bool> readResponse = delegate (byte[] response, int offset, int length, int delay)
                     {
                         byte[] receiveData = new byte[length];
@@ -739,7 +763,7 @@ namespace TorraDor
                                 
                                 }
                             }
-                            return (true);
+                            return (false);
                         }
                         catch (Exception e)
                         {

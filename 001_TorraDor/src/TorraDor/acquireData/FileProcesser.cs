@@ -22,6 +22,7 @@ namespace TorraDor.acquireData
                 pdfProcess.StartInfo.UseShellExecute = true;
                 pdfProcess.StartInfo.FileName = filePath;
                 pdfProcess.Start();
+                pdfProcess.Dispose();
                 isSuccess = true;
             }
             catch (Exception ex)

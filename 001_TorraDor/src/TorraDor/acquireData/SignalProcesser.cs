@@ -264,7 +264,7 @@ namespace TorraDor.acquireData
             clientSocket.Bind(localEndPoint);
             IAsyncResult result = clientSocket.BeginConnect(productIP, productPort, null, null);
             result.AsyncWaitHandle.WaitOne(1000, true);
-            if (result.IsCompleted)
+            if (result.IsCompleted && clientSocket.Connected)
             {
                 try
                 {
@@ -287,6 +287,7 @@ namespace TorraDor.acquireData
             }
             else
             {
+                clientSocket.Close();
                 receivedInformation = "Failure";
             }
             return receivedInformation;
@@ -400,7 +401,7 @@ namespace TorraDor.acquireData
                 catch (Exception ex)
                 {
                 }
-                recStr = System.Text.Encoding.UTF8.GetString(bytesBuffer).TrimEnd('\n');  // 调用本地方法获取数据字符串
+                recStr = System.Text.Encoding.UTF8.GetString(bytesBuffer, 0, recCode).TrimEnd('\n');  // 调用本地方法获取数据字符串
                 bStatus = true;
             }
             catch

@@ -74,10 +74,11 @@ namespace TorraDor.acquireData
             bool retB = false;
             try
             {
-                // retB records a failed read, but the write still goes ahead with whatever
+                // A failed read writes nothing, so the EEPROM is never overwritten with whatever
                 // cuftInfo holds.
                 ftStatus = cuFtdiDevice.ReadFT232REEPROM(cuftInfo);
                 retB = (ftStatus == FTDI.FT_STATUS.FT_OK);
+                if (!retB) return false;
                 //Configure the eeprom structure with all the new values
                 cuftInfo.Cbus0 = 0xA;   //CBUS BIT_MODE_CBUS_IOMODE
                 cuftInfo.Cbus1 = 0xA;
@@ -174,43 +175,43 @@ namespace TorraDor.acquireData
             {
                 // Opens the device at cuFTindex and closes it after, even on failure; a device
                 // already open through ftOpenDev is closed by the call below.
-                cuFtdiDevice.OpenByIndex(Convert.ToUInt32(cuFTindex));
-                cuFtdiDevice.GetPinStates(ref cuModeStatus);
+                ftStatus = cuFtdiDevice.OpenByIndex(Convert.ToUInt32(cuFTindex));
+                retB = (ftStatus == FTDI.FT_STATUS.FT_OK);
+                ftStatus = cuFtdiDevice.GetPinStates(ref cuModeStatus);
+                retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
                 byte tempOut = 0;
 
-                // Each pass overwrites tempOut and cuModeStatus, so only the last entry in
-                // CbusNumber is applied. The pin states read beforehand are also replaced, not
-                // merged.
+                // Each pass sets (OR) or clears (AND) its pin in the pin states read beforehand,
+                // so every entry in CbusNumber is applied and the other pins keep their levels.
                 for (int i = 0; i < CbusNumber.Length; i++)
                 {
                     switch (CbusNumber[i])
                     {
                         case 0:
-                            tempOut = Convert.ToByte((level[i]) ? 0xF1 : 0xF0);
+                            tempOut = Convert.ToByte((level[i]) ? 0xF1 : 0xFE);
                             break;
                         case 1:
-                            tempOut = Convert.ToByte((level[i]) ? 0xF2 : 0xF0);
+                            tempOut = Convert.ToByte((level[i]) ? 0xF2 : 0xFD);
                             break;
                         case 2:
-                            tempOut = Convert.ToByte((level[i]) ? 0xF4 : 0xF0);
+                            tempOut = Convert.ToByte((level[i]) ? 0xF4 : 0xFB);
                             break;
                         case 3:
-                            tempOut = Convert.ToByte((level[i]) ? 0xF8 : 0xF0);
+                            tempOut = Convert.ToByte((level[i]) ? 0xF8 : 0xF7);
                             break;
                         case 4:
-                            // Pin 4 uses different values from pins 0 to 3, 0x10 or 0xEF, unlike
-                            // the 0xF0 base used by the others.
+                            // Pin 4 uses 0x10 or 0xEF, a bit of the upper nibble, unlike pins 0
+                            // to 3.
                             tempOut = Convert.ToByte((level[i]) ? 0x10 : 0xEF);
                             break;
                     }
                     // An unlisted pin number leaves tempOut unchanged, so it repeats the previous
                     // value, or 0 on the first pass.
-                    cuModeStatus = tempOut;
+                    cuModeStatus = (level[i]) ? (byte)(cuModeStatus | tempOut | 0xF0) : (byte)((cuModeStatus | 0xF0) & tempOut);
                 }
 
-                cuFtdiDevice.SetBitMode(cuModeStatus, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
-
-                retB = true;
+                ftStatus = cuFtdiDevice.SetBitMode(cuModeStatus, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
 
 
             }
@@ -231,8 +232,6 @@ namespace TorraDor.acquireData
 
             for (uint index = 0; index < devCount; index++)
             {
-                // A device opened here is closed only when its description matches; every other
-                // device stays open on the shared handle.
                 retVal = cuFtdiDevice.OpenByIndex(Convert.ToUInt32(index));
                 FTDI.FT232R_EEPROM_STRUCTURE eeprom = new FTDI.FT232R_EEPROM_STRUCTURE();
                 retVal = cuFtdiDevice.ReadFT232REEPROM(eeprom);
@@ -259,6 +258,8 @@ namespace TorraDor.acquireData
                         ft232Ctl.closeDev();
                     }
                 }
+                // A device that matched no name, or whose EEPROM could not be read, is closed too.
+                ft232Ctl.closeDev();
             }
 
             return FTCOM;

@@ -52,8 +52,13 @@ namespace TorraDor.subInterface
 
         private void Ok_btn_clicked(object sender, RoutedEventArgs e)
         {
-            // Value must parse as a decimal in the current culture, otherwise Convert.ToDecimal
-            // throws FormatException. A null Value converts to 0.
+            // Value must parse as a decimal in the current culture; other text is refused and the
+            // dialog stays open.
+            if (!decimal.TryParse(vm.Value, out _))
+            {
+                ErrorDeal.Error = "Input format is incorrect";
+                return;
+            }
             EMCWorkParameters.newValueEMC = Convert.ToDecimal(vm.Value);
             // The switch is read from the check box itself, not from the enable field.
             enable = (bool)checkbtn.IsChecked;

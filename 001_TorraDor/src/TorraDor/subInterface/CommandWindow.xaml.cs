@@ -64,7 +64,8 @@ namespace TorraDor.subInterface
         public event DataReadyEventHandler DataReady;
 
         /// <summary>
-        /// Raised on a worker thread, so the scroll call goes through the Dispatcher. ReadExisting
+        /// Raised on a worker thread, so the scroll call is queued on the Dispatcher without waiting
+        /// for it, and closing the port on the UI thread cannot deadlock with it. ReadExisting
         /// returns only the bytes that have arrived so far, so one reply may show as several
         /// [Receive] lines.
         /// </summary>
@@ -75,7 +76,7 @@ namespace TorraDor.subInterface
             if (!_sp.IsOpen) return;
             string readOutStr = _sp.ReadExisting();
             vm.ReceiveBoxMessage += "[Receive] " + readOutStr + "\r\n";
-            Dispatcher.Invoke(new Action(() =>
+            Dispatcher.BeginInvoke(new Action(() =>
             {
                 ReceiveScrollViewer.ScrollToBottom();
             }));
@@ -121,7 +122,7 @@ namespace TorraDor.subInterface
             {
                 vm.LoaclIpAddresses.Add(str);
             }
-            vm.LoaclIpAddress = vm.LoaclIpAddresses[0];
+            if (vm.LoaclIpAddresses.Count > 0) vm.LoaclIpAddress = vm.LoaclIpAddresses[0];
         }
 
 
@@ -176,10 +177,12 @@ namespace TorraDor.subInterface
                 {
                     ReceiveScrollViewer.ScrollToBottom();
                 }));
-                // Serial writes return at once; replies arrive through SerialPortDataReceived.
+                // Serial writes return at once; replies arrive through SerialPortDataReceived. A
+                // port that is gone or closed is reported.
                 if (usb)
                 {
-                    _sp.Write(vm.SendBoxMessage);
+                    try { _sp.Write(vm.SendBoxMessage); }
+                    catch (Exception) { ErrorDeal.Error = "Serial port is not open!"; }
                 }
                 else
                 {
@@ -194,7 +197,7 @@ namespace TorraDor.subInterface
                         tcpClient.Connect(IPAddress.Parse(vm.TargetIpAddress), Convert.ToInt32(vm.TargetIpPort));
                         NetworkStream networkStream = tcpClient.GetStream();
                         networkStream.ReadTimeout = 200;
-                        networkStream.Write(Encoding.UTF8.GetBytes(vm.SendBoxMessage), 0, vm.SendBoxMessage.Length);
+                        networkStream.Write(Encoding.UTF8.GetBytes(vm.SendBoxMessage), 0, Encoding.UTF8.GetByteCount(vm.SendBoxMessage));
                         Thread.Sleep(100);
                         networkStream.Read(readBuffer, 0, 1024);
                         // The buffer starts zero-filled, so TrimEnd strips the unused tail. For
@@ -215,6 +218,7 @@ namespace TorraDor.subInterface
                     {
                         Dispatcher.Invoke(new Action(() =>
                         {
+                            ErrorDeal.Error = "Please check the network or device status!";
                         }));
                     }
                 }

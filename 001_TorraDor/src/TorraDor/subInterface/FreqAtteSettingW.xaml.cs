@@ -58,9 +58,14 @@ namespace TorraDor.subInterface
 
         private void Ok_btn_clicked(object sender, RoutedEventArgs e)
         {
+            // Text that is not a number is refused and the dialog stays open.
+            if (!decimal.TryParse(vm.Value, out _))
+            {
+                ErrorDeal.Error = "Input format is incorrect";
+                return;
+            }
             if (vm.TitleContent == "Frequency")
             {
-                // Non-numeric text throws FormatException; null converts to 0.
                 EMCWorkParameters.newValueEMC = System.Convert.ToDecimal(vm.Value);
             }
             else if (vm.TitleContent == "Attenuation")

@@ -220,6 +220,7 @@ namespace TorraDor.subInterface
                         vm.ProgressBarvalue = "0";
                         ErrorDeal.Error = " USB-A Or USB-B Is Not Correct!"; //设备未连接上
                         SignalProcesser.SerialPort.Close();
+                        selfInspection.close();
                         return;
                     }
 
@@ -259,13 +260,16 @@ namespace TorraDor.subInterface
                         //打开串口
                         try
                         {
-                            // If the log port fails to open here, the report is neither saved nor
-                            // closed, and the Start button stays disabled.
+                            // If the log port fails to open here, the report is saved without the
+                            // logs and closed, and the Start button is enabled again.
                             SignalProcesser.SerialPort.Open();
                         }
                         catch (Exception ee)
                         {
                             Dispatcher.Invoke(new Action(() => { ErrorDeal.Error = ee.Message; }));
+                            vm.StartBtnEnable = true;
+                            selfInspection.save();
+                            selfInspection.close();
                             return;
                         }
 
@@ -455,6 +459,7 @@ namespace TorraDor.subInterface
                         vm.ProgressBarvalue = "0";
                         ErrorDeal.Error = " USB-A Or USB-B Is Not Correct!"; //设备未连接上
                         SignalProcesser.SerialPort.Close();
+                        selfInspection.close();
                         return;
                     }
 
@@ -565,9 +570,9 @@ namespace TorraDor.subInterface
                 if (responseSegment.Length > 2)
                 {
                     // A reply counts as a valid table row only when its second comma-separated
-                    // field lies in (0, 200]. The first reply outside that range is taken as the
-                    // end of the table, and the loop stops without writing it.
-                    if (double.Parse(responseSegment[1]) > 0 && double.Parse(responseSegment[1]) <= 200) //命令正确
+                    // field is a number in (0, 200]. The first reply outside that range is taken
+                    // as the end of the table, and the loop stops without writing it.
+                    if (double.TryParse(responseSegment[1], out double calValue) && calValue > 0 && calValue <= 200) //命令正确
                     {
                         //更新数据
                         addSystemStatusRecord(selfInspection, iD, command, response);
@@ -610,7 +615,7 @@ namespace TorraDor.subInterface
                 string[] responseSegment = response.Split(',');
                 if (responseSegment.Length > 2)
                 {
-                    if (double.Parse(responseSegment[1]) > 0 && double.Parse(responseSegment[1]) <= 200) //命令正确
+                    if (double.TryParse(responseSegment[1], out double calValue) && calValue > 0 && calValue <= 200) //命令正确
                     {
                         //更新数据
                         addSystemStatusRecord(selfInspection, iD, command, response);
@@ -647,7 +652,7 @@ namespace TorraDor.subInterface
                 string[] responseSegment = response.Split(',');
                 if (responseSegment.Length > 2)
                 {
-                    if (double.Parse(responseSegment[1]) > 0 && double.Parse(responseSegment[1]) <= 200) //命令正确
+                    if (double.TryParse(responseSegment[1], out double calValue) && calValue > 0 && calValue <= 200) //命令正确
                     {
                         //更新数据
                         addSystemStatusRecord(selfInspection, iD, command, response);
@@ -686,7 +691,7 @@ namespace TorraDor.subInterface
                 string[] responseSegment = response.Split(',');
                 if (responseSegment.Length > 2)
                 {
-                    if (double.Parse(responseSegment[1]) > 0 && double.Parse(responseSegment[1]) <= 200) //命令正确
+                    if (double.TryParse(responseSegment[1], out double calValue) && calValue > 0 && calValue <= 200) //命令正确
                     {
                         //更新数据
                         addSystemStatusRecord(selfInspection, iD, command, response);
@@ -740,7 +745,7 @@ namespace TorraDor.subInterface
                 // counter and the bar move on for it.
                 if (responseSegment.Length > 1)
                 {
-                    if (double.Parse(responseSegment[1]) > 0 && double.Parse(responseSegment[1]) <= 200) //命令正确
+                    if (double.TryParse(responseSegment[1], out double calValue) && calValue > 0 && calValue <= 200) //命令正确
                     {
                         //更新数据
                         addSystemStatusRecord(selfInspection, iD, command, response);
@@ -1078,7 +1083,7 @@ namespace TorraDor.subInterface
                 string[] responseSegment = response.Split(',');
                 if (responseSegment.Length > 2)
                 {
-                    if (double.Parse(responseSegment[1]) > 0 && double.Parse(responseSegment[1]) <= 200) //命令正确
+                    if (double.TryParse(responseSegment[1], out double calValue) && calValue > 0 && calValue <= 200) //命令正确
                     {
                         //更新数据
                         addSystemStatusRecord(selfInspection, iD, command, response);

@@ -41,7 +41,7 @@ namespace TorraDor.subInterface
             {
                 vm.LoaclIpAddresses.Add(localIP);
             }
-            vm.LoaclIpAddress = vm.LoaclIpAddresses[0];
+            if (vm.LoaclIpAddresses.Count > 0) vm.LoaclIpAddress = vm.LoaclIpAddresses[0];
         }
 
         /// <summary>
@@ -143,12 +143,18 @@ namespace TorraDor.subInterface
         private void selectChange_listview(object sender, SelectionChangedEventArgs e)
         {
             Console.WriteLine("12");
-            set_btn.IsEnabled = true;
+            // Set is enabled only while a device row is selected.
+            set_btn.IsEnabled = e.AddedItems.Count > 0;
         }
 
         private void set_btn_clicked(object sender, RoutedEventArgs e)
         {
             Console.WriteLine(vm.Device.IPAddress);
+            if (!int.TryParse(vm.Device.Port, out _))
+            {
+                ErrorDeal.Error = "Input format is incorrect";
+                return;
+            }
             if (Convert.ToInt32(vm.Device.Port) > 65535)
             {
                 ErrorDeal.Error = "Port number is out of range!";

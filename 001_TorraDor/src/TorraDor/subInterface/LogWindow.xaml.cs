@@ -304,8 +304,10 @@ namespace TorraDor.subInterface
                 catch
                 {
                     // Any failure outside the per-file handling, such as the time request or the
-                    // listing, returns the window to its disconnected look and clears isQuerying.
+                    // listing, closes the port, returns the window to its disconnected look and
+                    // clears isQuerying.
                     ErrorDeal.Error = "The Port is not available!";
+                    commonModule.closeConnectUSB(cuLogPort);
                     //control apperance
                     setControlsStatus(false);
                     //resume button
@@ -470,12 +472,13 @@ namespace TorraDor.subInterface
         /// <summary>
         /// path of image, "refresh"
         /// </summary>
+        private string refreshImgaePath;
         public string RefreshImgaePath {
             get
-            { return openFileImagePath; }
+            { return refreshImgaePath; }
             set
             {
-                openFileImagePath = value;
+                refreshImgaePath = value;
                 RaisePropertyChanged("RefreshImgaePath");
             }
         }

@@ -32,7 +32,7 @@ namespace TorraDor.subInterface
         public void ErrorHandEvent(string message)
         {
             // Dispatched so worker threads can raise errors. ShowDialog blocks the caller until
-            // the dialog is dismissed and throws if the window is already visible.
+            // the dialog is dismissed; a window already shown only takes the new message.
             this.Dispatcher.Invoke(new Action(() =>
             {
                 vm.Message = message;
@@ -41,7 +41,7 @@ namespace TorraDor.subInterface
                 // 800 and dialog width 420 give 100 + (800 − 420) / 2 = 290.
                 this.Left = SystemPrameters.CurrentWindowLeft + (SystemPrameters.CurrentWindowWidth - this.Width) / 2;
                 this.Top = SystemPrameters.CurrentWindowTop + (SystemPrameters.CurrentWindowHeight - this.Height) / 2;
-                ShowDialog();
+                if (!IsVisible) ShowDialog();
             }));
         }
 
@@ -73,7 +73,7 @@ namespace TorraDor.subInterface
             // recomputed and keeps the last placement.
             vm.Message = message;
             vm.Color = "Black";
-            ShowDialog();
+            if (!IsVisible) ShowDialog();
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace TorraDor.subInterface
                 vm.Color = "Blue";
                 this.Left = SystemPrameters.CurrentWindowLeft + (SystemPrameters.CurrentWindowWidth - this.Width) / 2;
                 this.Top = SystemPrameters.CurrentWindowTop + (SystemPrameters.CurrentWindowHeight - this.Height) / 2;
-                ShowDialog();
+                if (!IsVisible) ShowDialog();
             }));
         }
 

@@ -66,6 +66,7 @@ namespace TorraDor.subInterface
                         addres |= (b) << (8 * (addLength - 1 - i));
                     }
                     subPacketing(message, addres);
+                    flag = true;
                 }
                 catch (Exception)
                 {

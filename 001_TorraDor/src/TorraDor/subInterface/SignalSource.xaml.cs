@@ -219,7 +219,8 @@ namespace TorraDor.subInterface
                 else if (rbHopping.IsChecked == true)
                 {
                     var rows = dataGrid.ItemsSource as List<ConfigRow>;
-                    for (int row = 0; row < Rows; row++)
+                    int row = 0;
+                    for (; row < Rows; row++)
                     {
                         // Rows never edited keep an empty Freq and are skipped, so blank rows
                         // between filled ones do not end the upload.
@@ -243,20 +244,14 @@ namespace TorraDor.subInterface
                                 break;
                             }
                             // This runs only for the first row whose Freq is non-empty but has a
-                            // blank field, after every earlier complete row has been sent. The
-                            // message depends only on whether row 0 has an empty ID, not on the
-                            // row that stopped the loop.
-                            if (rows[0].ID=="")
-                            {
-                                ErrorDeal.Error2 = "Please input parameters!";
-                            }
-                            else
-                            {
-                                ErrorDeal.Success = "Set Successful!";
-                            }
+                            // blank field, after every earlier complete row has been sent.
+                            ErrorDeal.Error2 = "Please input parameters!";
                             break;                        
                         }                                                
                     }
+                    // Only an upload that went through every row without stopping succeeded.
+                    if (row == Rows)
+                        ErrorDeal.Success = "Set Successful!";
                 }                                
             }
             catch (Exception)

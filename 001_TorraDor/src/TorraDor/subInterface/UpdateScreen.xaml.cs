@@ -80,7 +80,9 @@ namespace TorraDor.subInterface
                     // int.Parse throws on a non-numeric baud rate in the editable box; the catch
                     // below reports it and re-enables the button.
                     _baudrate = int.Parse(cb_baudrate.Text);
-                    _com = cb_com.Text.ToCharArray();
+                    // The native code reads the port name and paths as C strings, so each ends in
+                    // '\0'.
+                    _com = (cb_com.Text + "\0").ToCharArray();
                     update_result = true;
                     // Progress<T> captures the UI context when it is created here, so Report calls
                     // from the background ticker update pb_load on the UI thread.
@@ -99,6 +101,9 @@ namespace TorraDor.subInterface
                                 pb_load.Value++;
                         }
                     });
+                    // A new update starts from an empty bar, without the last run's connect result.
+                    pb_load.Value = 0;
+                    connect_result = 0;
                     StartProgressBarSimulation();
                     Bt_updateScreen.IsEnabled = false;
                     // The native download blocks, so it runs off the UI thread; update_result and
@@ -113,11 +118,13 @@ namespace TorraDor.subInterface
                     else
                     {
                         _downloadProgress.Report(true);
-                        // A return value of 0 means the restart failed, and the bar is reset to 0.
+                        // A return value of 0 means the restart failed: the ticker stops and the bar
+                        // is reset to 0.
                         restart_result = HmiNativeMethods.RestartHMIC(_com);
                         if (restart_result == 0)
                         {
                             ErrorDeal.Error2 = "Restart HMI Failed!";
+                            _cts.Cancel();
                             pb_load.Value = 0;
                         }
                         else
@@ -164,7 +171,7 @@ namespace TorraDor.subInterface
                 {
                     // The same _fileSize and _time buffers, 1024 entries each, are passed to every
                     // download call.
-                    if (1 != HmiNativeMethods.DownLoadHMI(item.ToCharArray(), _com, _baudrate, _CRC, _fileSize, _time))
+                    if (1 != HmiNativeMethods.DownLoadHMI((item + "\0").ToCharArray(), _com, _baudrate, _CRC, _fileSize, _time))
                     {
                         Console.WriteLine(item);
                         update_result = false;

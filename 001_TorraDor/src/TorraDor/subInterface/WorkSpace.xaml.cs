@@ -467,10 +467,10 @@ namespace TorraDor.subInterface
                                     inpower = inpower.Trim('\0');
                                     this.Dispatcher.Invoke((Action)(() =>
                                     {
-                                        // The range check uses Convert.ToDecimal with the current
-                                        // culture, but the mW conversion uses the invariant
-                                        // culture. Example: -10 dBm gives 10^(-10/10) = 0.1 mW.
-                                        if (Convert.ToDecimal(inpower) >= EMCWorkParameters.MinInpower && Convert.ToDecimal(inpower) <= EMCWorkParameters.MaxInpower)
+                                        // The range check and the mW conversion both read the
+                                        // device's value in the invariant culture. Example: -10
+                                        // dBm gives 10^(-10/10) = 0.1 mW.
+                                        if (Convert.ToDecimal(inpower, System.Globalization.CultureInfo.InvariantCulture) >= EMCWorkParameters.MinInpower && Convert.ToDecimal(inpower, System.Globalization.CultureInfo.InvariantCulture) <= EMCWorkParameters.MaxInpower)
                                         {
                                             double wUnit = Convert.ToDouble(inpower, System.Globalization.CultureInfo.InvariantCulture);
                                             wUnit = Math.Pow(10, wUnit / 10);
@@ -738,9 +738,8 @@ namespace TorraDor.subInterface
                                     reStr = reStr.Trim('\0');
                                     // A reply starting with "E" (case-insensitive) is the device
                                     // rejecting the value, and the range error is shown for it. An
-                                    // empty reply throws here. This catch is empty and does not
-                                    // reset next, so a send that succeeded with no reply is still
-                                    // recorded as successful.
+                                    // empty reply throws here, and the catch records the set as
+                                    // failed.
                                     if (string.Compare(reStr.Substring(0, 1), "E", true) == 0)
                                     {
                                         this.Dispatcher.Invoke((Action)(() =>
@@ -752,6 +751,7 @@ namespace TorraDor.subInterface
                                 }
                                 catch
                                 {
+                                    next = false;
                                 }
 
                                 addRecordToStrCtl("Set Attenuation as " +
@@ -901,10 +901,9 @@ namespace TorraDor.subInterface
 
                                     if (next)
                                     {
-                                        // The UI is refreshed from newValueAGC, the last value
-                                        // polled in slot 8, not from the newValueEMC that was just
-                                        // sent. The new level shows only after the next AGC poll.
-                                        setAgcStatus(EMCWorkParameters.newAgcStatusEMC, EMCWorkParameters.newValueAGC);
+                                        // The UI is refreshed from the newValueEMC that was just
+                                        // sent.
+                                        setAgcStatus(EMCWorkParameters.newAgcStatusEMC, EMCWorkParameters.newValueEMC);
                                     }
                                     else
                                     {
@@ -1623,6 +1622,8 @@ namespace TorraDor.subInterface
         /// </summary>
         private void window_closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // After Back the shutdown has already run, and the window just closes.
+            if (allStop) return;
             e.Cancel = true;
             allStop = true;
 
