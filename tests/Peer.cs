@@ -72,5 +72,15 @@ namespace Tests
         public Socket Connect() => usbLan.commonModule.openConnectTCP("127.0.0.1", "127.0.0.1", Port);
 
         public void Dispose() => listener.Stop();
+
+        /// <summary>A port on 127.0.0.1 that was free a moment ago: a connection to it is refused.</summary>
+        public static int ClosedPort()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            return port;
+        }
     }
 }

@@ -27,11 +27,7 @@ namespace Tests
                 Assert.Equal(new[] { "Get52Device46Information;" }, peer.Received);
             }
             // a device that refuses the connection
-            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            closed.Start();
-            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
-            Assert.Equal("Failure", SignalProcesser.sendOrderTCP("127.0.0.1", "127.0.0.1", port, "Reset;"));
+            Assert.Equal("Failure", SignalProcesser.sendOrderTCP("127.0.0.1", "127.0.0.1", Peer.ClosedPort(), "Reset;"));
         }
 
         [Fact]

@@ -405,11 +405,7 @@ namespace Tests
         [Fact]
         public void TcpOrderToARefusingDeviceIsAFailureAndSerialRepliesCarryNoPadding()
         {
-            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            closed.Start();
-            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
-            Assert.Equal("Failure", Global.sendOrderTCP("127.0.0.1", "127.0.0.1", port, "Reset;"));
+            Assert.Equal("Failure", Global.sendOrderTCP("127.0.0.1", "127.0.0.1", Peer.ClosedPort(), "Reset;"));
             using (var port2 = new System.IO.Ports.SerialPort(Tty, 115200) { ReadTimeout = 100 })
             {
                 port2.Open();

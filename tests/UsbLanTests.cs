@@ -79,11 +79,7 @@ namespace Tests
         [Fact]
         public void OpeningARefusedConnectionThrows()
         {
-            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            closed.Start();
-            int port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
-            Assert.ThrowsAny<System.Net.Sockets.SocketException>(() => commonModule.openConnectTCP("127.0.0.1", "127.0.0.1", port));
+            Assert.ThrowsAny<System.Net.Sockets.SocketException>(() => commonModule.openConnectTCP("127.0.0.1", "127.0.0.1", Peer.ClosedPort()));
         }
 
         [Fact]

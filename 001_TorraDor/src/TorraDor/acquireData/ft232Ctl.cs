@@ -179,6 +179,9 @@ namespace TorraDor.acquireData
                 retB = (ftStatus == FTDI.FT_STATUS.FT_OK);
                 ftStatus = cuFtdiDevice.GetPinStates(ref cuModeStatus);
                 retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
+                // The states read back are levels only, so the upper nibble is set to keep all
+                // four pins outputs.
+                cuModeStatus |= 0xF0;
                 byte tempOut = 0;
 
                 // Each pass sets (OR) or clears (AND) its pin in the pin states read beforehand,
@@ -207,7 +210,7 @@ namespace TorraDor.acquireData
                     }
                     // An unlisted pin number leaves tempOut unchanged, so it repeats the previous
                     // value, or 0 on the first pass.
-                    cuModeStatus = (level[i]) ? (byte)(cuModeStatus | tempOut | 0xF0) : (byte)((cuModeStatus | 0xF0) & tempOut);
+                    cuModeStatus = (level[i]) ? (byte)(cuModeStatus | tempOut) : (byte)(cuModeStatus & tempOut);
                 }
 
                 ftStatus = cuFtdiDevice.SetBitMode(cuModeStatus, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
