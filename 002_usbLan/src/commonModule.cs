@@ -123,18 +123,27 @@ namespace usbLan
 
         public static Socket openConnectTCP(string localIP, string productIP, int productPort)
         {
-            //Create socket connect
-            Socket tcpConnect = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            
             //Product ip and port
             EndPoint remoteEP = new IPEndPoint(IPAddress.Parse(productIP), productPort);
             //Local ip and port
             EndPoint localEP = new IPEndPoint(IPAddress.Parse(localIP), 0);
 
+            //Create socket connect
+            Socket tcpConnect = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            
             //Bind the local ip and port
             tcpConnect.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             // Binding to port 0 picks the outgoing interface and leaves the local port to the OS.
-            tcpConnect.Bind(localEP);
+            // A local address no longer assigned fails here, and the socket is closed.
+            try
+            {
+                tcpConnect.Bind(localEP);
+            }
+            catch
+            {
+                tcpConnect.Close();
+                throw;
+            }
 
             //Connect LAN interfaces with product
             IAsyncResult result = tcpConnect.BeginConnect(productIP, productPort, null, null);
