@@ -326,7 +326,9 @@ namespace USB_Control_Panel
                     for (int i = 0; i < 150; i++)
                     {
                         bytes_count = cuPortCOM.BytesToRead;
-                        // A read of 0 bytes would wait for data under Mono, so it is skipped.
+                        // A read of 0 bytes would wait for data under Mono, so it is skipped. A reply
+                        // longer than the buffer grows it, so no byte is dropped.
+                        if (readIndex + bytes_count > ReadBuffer.Length) Array.Resize(ref ReadBuffer, readIndex + bytes_count);
                         if (bytes_count > 0) cuPortCOM.Read(ReadBuffer, readIndex, bytes_count);
 
                         if (bytes_count == 0)
@@ -460,21 +462,29 @@ namespace USB_Control_Panel
         public static string sendOrderTCP(string localIP, string productIP, int productPort, string orderStr)
         {
             string retMsg = "";
-            // create and init TCP/IP socket
-            Socket clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-
             // productIP must be a literal address, because IPAddress.Parse throws otherwise and
-            // nothing here catches it.
+            // nothing here catches it. The socket is created only after both addresses parse.
             EndPoint hostPoint = new IPEndPoint(IPAddress.Parse(productIP), productPort);
             // Port 0 lets the OS choose the local port while binding to the chosen adapter's
             // address.
             EndPoint localPoint = new IPEndPoint(IPAddress.Parse(localIP), 0);
 
+            // create and init TCP/IP socket
+            Socket clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+
             // After the socket is closed, the local port can be immediately occupied
             clientSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 
-            // Local IP and Port
-            clientSocket.Bind(localPoint);
+            // Local IP and Port; a failed bind closes the socket before the error goes on.
+            try
+            {
+                clientSocket.Bind(localPoint);
+            }
+            catch
+            {
+                clientSocket.Close();
+                throw;
+            }
 
             //Connection with sever in asynchronous mode
             IAsyncResult connResult = clientSocket.BeginConnect(productIP, productPort, null, null);
@@ -648,7 +658,7 @@ namespace USB_Control_Panel
         // open LAN connection
         public static Socket openConnectTCP(string localIP, string productIP, int productPort)
         {
-            Socket retConnect = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            Socket retConnect = null;
             try
             {
                 // Returns null after a modal popup when the connection fails.

@@ -114,8 +114,8 @@ namespace USB_Control_Panel.ctlInterface
             formFreq.ShowDialog();
             if (formFreq.DialogResult == DialogResult.Yes)
             {
-                Global1.pauseQuery = true;
                 operationType = 2;//赋值设置频率，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
+                Global1.pauseQuery = true;
             }
         }
         //设置衰减
@@ -125,8 +125,8 @@ namespace USB_Control_Panel.ctlInterface
             formAtt.ShowDialog();
             if (formAtt.DialogResult == DialogResult.Yes)
             {
-                Global1.pauseQuery = true;
                 operationType = 3;//赋值设置衰减，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
+                Global1.pauseQuery = true;
             }
         }
 
@@ -152,8 +152,8 @@ namespace USB_Control_Panel.ctlInterface
             {
                 // The operation thread acts on operationType only after the poll loop has parked
                 // itself.
-                Global1.pauseQuery = true;
                 operationType = 4;//赋值设置ALC状态，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
+                Global1.pauseQuery = true;
             }
         }
         //查看日志
@@ -909,9 +909,9 @@ namespace USB_Control_Panel.ctlInterface
 
         private void btRFout_Click(object sender, EventArgs e)
         {
-            Global1.pauseQuery = true;
             // No dialog. Each click asks for the opposite of the last confirmed rfOutputStatus.
             operationType = 1;//赋值设置射频开关，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
+            Global1.pauseQuery = true;
         }
 
         private void btClearError_Click(object sender, EventArgs e)
@@ -1192,8 +1192,8 @@ namespace USB_Control_Panel.ctlInterface
             formAGCset.ShowDialog();
             if (formAGCset.DialogResult == DialogResult.Yes)
             {
-                Global1.pauseQuery = true;
                 operationType = 5;//赋值设置ALC状态，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态，5设置AGC状态
+                Global1.pauseQuery = true;
             }
         }
     }
