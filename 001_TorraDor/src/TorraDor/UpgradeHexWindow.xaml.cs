@@ -431,7 +431,9 @@ namespace TorraDor
                                                         {
                                                             Thread.Sleep(300);
                                                             PagePacket packet = new PagePacket();
-                                                            packet.praseFile(filePath);
+                                                            // A file that cannot be read leaves no page, and
+                                                            // is reported as a wrong hex file.
+                                                            if (!packet.praseFile(filePath)) E2 = 9;
                                                             vm.ProgressBarMaxvalue = Convert.ToString(packet.Packets.Count + 10);
                                                             for (int i = 0; i < packet.Packets.Count; i++)
                                                             {

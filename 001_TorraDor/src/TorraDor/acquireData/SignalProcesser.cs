@@ -255,13 +255,21 @@ namespace TorraDor.acquireData
         public static string sendOrderTCP(string localIP, string productIP, int productPort, string orderStr)
         {
             string receivedInformation = "";
-            Socket clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             EndPoint realEndPoint = new IPEndPoint(IPAddress.Parse(productIP), productPort);
             EndPoint localEndPoint = new IPEndPoint(IPAddress.Parse(localIP), 0);
+            Socket clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             clientSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             // Binding to the given local IP with port 0 picks the outgoing adapter while letting
-            // the system choose the port.
-            clientSocket.Bind(localEndPoint);
+            // the system choose the port. A failed bind closes the socket before the error goes on.
+            try
+            {
+                clientSocket.Bind(localEndPoint);
+            }
+            catch
+            {
+                clientSocket.Close();
+                throw;
+            }
             IAsyncResult result = clientSocket.BeginConnect(productIP, productPort, null, null);
             result.AsyncWaitHandle.WaitOne(1000, true);
             if (result.IsCompleted && clientSocket.Connected)
@@ -381,6 +389,8 @@ namespace TorraDor.acquireData
                     for (int i = 0; i < 150; i++)
                     {
                         rxBytes = cuPortCOM.BytesToRead;
+                        // A reply longer than the buffer grows it, so no byte is dropped.
+                        if (recCode + rxBytes > bytesBuffer.Length) Array.Resize(ref bytesBuffer, recCode + rxBytes);
                         cuPortCOM.Read(bytesBuffer, recCode, rxBytes); //获取串口中的数据
                         if (rxBytes == 0)
                         {
@@ -547,7 +557,7 @@ namespace TorraDor.acquireData
 
         public static Socket openConnectTCP(string localIP, string productIP, int productPort) 
         {
-            Socket connectTCP = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            Socket connectTCP = null;
             try
             {
                 connectTCP = usbLan.commonModule.openConnectTCP(localIP, productIP, productPort);

@@ -75,7 +75,8 @@ namespace TorraDor.subInterface
             // on a closed port.
             if (!_sp.IsOpen) return;
             string readOutStr = _sp.ReadExisting();
-            vm.ReceiveBoxMessage += "[Receive] " + readOutStr + "\r\n";
+            // The send thread appends to the same log, so each append holds the lock.
+            lock (vm) vm.ReceiveBoxMessage += "[Receive] " + readOutStr + "\r\n";
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 ReceiveScrollViewer.ScrollToBottom();
@@ -172,7 +173,7 @@ namespace TorraDor.subInterface
             {
 
                 string str = "";
-                vm.ReceiveBoxMessage += "[Send] " + vm.SendBoxMessage + "\r\n";
+                lock (vm) vm.ReceiveBoxMessage += "[Send] " + vm.SendBoxMessage + "\r\n";
                 Dispatcher.Invoke(new Action(() =>
                 {
                     ReceiveScrollViewer.ScrollToBottom();
@@ -186,6 +187,7 @@ namespace TorraDor.subInterface
                 }
                 else
                 {
+                    TcpClient tcpClient = new TcpClient();
                     try
                     {
                         byte[] readBuffer = new byte[1024];
@@ -193,7 +195,6 @@ namespace TorraDor.subInterface
                         // Each LAN send opens a new connection, writes, waits 100 ms, reads once
                         // (up to 1024 bytes, 200 ms timeout), then closes. Later or longer reply
                         // data is not shown.
-                        TcpClient tcpClient = new TcpClient();
                         tcpClient.Connect(IPAddress.Parse(vm.TargetIpAddress), Convert.ToInt32(vm.TargetIpPort));
                         NetworkStream networkStream = tcpClient.GetStream();
                         networkStream.ReadTimeout = 200;
@@ -216,6 +217,8 @@ namespace TorraDor.subInterface
                     }
                     catch (Exception)
                     {
+                        // A refused connection or a read timeout also releases the socket.
+                        tcpClient.Close();
                         Dispatcher.Invoke(new Action(() =>
                         {
                             ErrorDeal.Error = "Please check the network or device status!";

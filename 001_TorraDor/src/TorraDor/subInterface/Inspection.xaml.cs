@@ -17,6 +17,7 @@ namespace TorraDor.subInterface
     {
         #region Private Member
         private Thread _temporaryThread = null;	// 启动进程
+        private SelfInspectionFile _selfInspection = null;	// the running report, closed if the window closes mid-run
         private InspectionViewModel vm;         // ViewModel
         #endregion
           
@@ -201,6 +202,7 @@ namespace TorraDor.subInterface
                     // The report file is opened before the first query. Its header rows are
                     // written now, and the data rows follow in query order.
                     selfInspection.open(filePath);
+                    _selfInspection = selfInspection;
                     selfInspection.addFirstSegment("System Running Status");   //System Running Status信息段
                     // This column order must match the four fields that addSystemStatusRecord
                     // writes.
@@ -444,6 +446,7 @@ namespace TorraDor.subInterface
                     //创建文件
                     selfInspection = new SelfInspectionFile();
                     selfInspection.open(filePath);
+                    _selfInspection = selfInspection;
                     selfInspection.addFirstSegment("System Running Status");   //System Running Status信息段
                     selfInspection.addSecondSegment(new List<string>() { "ID", "DateTime", "Command", "Content" }); //数据信息
 
@@ -1641,11 +1644,12 @@ namespace TorraDor.subInterface
             Console.WriteLine("Closing Window");
             // Closing the window during a run reports the failure and aborts the worker. On .NET
             // Framework, Abort raises ThreadAbortException inside the worker, so the report is not
-            // saved.
+            // saved; its file is closed here.
             if (_temporaryThread != null && _temporaryThread.IsAlive)
             {
                 Dispatcher.Invoke(new Action(() => { ErrorDeal.Error2 = "Self Inspection Has Stopped, Creat Self Inspection  Report Failed."; }));
                 _temporaryThread.Abort();
+                if (_selfInspection != null) _selfInspection.close();
             }
             //串口关闭
             if (SignalProcesser.SerialPort.IsOpen)

@@ -89,8 +89,9 @@ namespace TorraDor.subInterface
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ErrorDeal.Error = ex.Message;
             }
         }
 
