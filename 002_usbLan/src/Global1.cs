@@ -36,21 +36,21 @@ namespace usbLan
 
                 // Keeps reading until more than five empty polls have occurred; the counter is not
                 // reset by later data, so gaps add up across the whole reply.
-                for (int i = 0; i < 150; i++) //read data from serial port, rst is a temporary variable for storing real data
+                for (int i = 0; i < 150; i++) //read data from serial port, bytesCount is the number of bytes waiting
                 {
-                    int num = usbPort.BytesToRead;
+                    int bytesCount = usbPort.BytesToRead;
                     // Appends at offset byteRead; a reply longer than the 512-byte buffer makes
                     // Read throw, and the catch keeps only what was stored. A read of 0 bytes
                     // would wait for data under Mono, so it is skipped.
-                    if (num > 0) usbPort.Read(tempBuff, byteRead, num);
-                    if (num == 0)
+                    if (bytesCount > 0) usbPort.Read(tempBuff, byteRead, bytesCount);
+                    if (bytesCount == 0)
                     {
                         count++;
                         Thread.Sleep(10);
                         if (count > 5) break;
                     }
                     else
-                        byteRead += num;
+                        byteRead += bytesCount;
                 }
             }
             catch

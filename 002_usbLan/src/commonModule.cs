@@ -89,9 +89,9 @@ namespace usbLan
         {
             // Expects codes like "E1".."E5": the digit after the first character picks the entry,
             // so "E1" gives the first text. Other formats throw.
-            string[] errorArrey ={ "Missing semicolon", "Incorrect command", "Missing space character", "Incorrect parameter format", "Out of range parameters"};
+            string[] errorArray ={ "Missing semicolon", "Incorrect command", "Missing space character", "Incorrect parameter format", "Out of range parameters"};
 
-            string rstErrorStr = errorArrey[Convert.ToInt32(errorCode.Substring(1, 1))-1];
+            string rstErrorStr = errorArray[Convert.ToInt32(errorCode.Substring(1, 1))-1];
             return rstErrorStr;
         }
 
@@ -104,7 +104,7 @@ namespace usbLan
             List<string> iPs_temp = new List<string>();
             try
             {
-                string hostName = Dns.GetHostName(); ;
+                string hostName = Dns.GetHostName();
                 IPAddress[] addresses = Dns.GetHostAddresses(hostName);
                 foreach (var address in addresses)
                 {

@@ -67,9 +67,9 @@ namespace usbLan
             string rstStr = Global1.sendOrderUSB(usbPort, str);
             Boolean RstValue = false;
             // The error check trims '\0' itself, so a padded "E2" still counts as an error.
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
-                RstValue = (Convert.ToInt32(rstStr.TrimEnd('\0')) == 1) ? true : false;
+                RstValue = Convert.ToInt32(rstStr.TrimEnd('\0')) == 1;
             return RstValue;
         }
 
@@ -77,7 +77,7 @@ namespace usbLan
         {
             string str = "EMC:GetFreq?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str).TrimEnd('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             decimal RstValue = 0;
             // On an error reply 0 is returned; a reply that is neither an error code nor a number
             // makes the conversion throw.
@@ -91,7 +91,7 @@ namespace usbLan
             string str = "EMC:GetATT?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -112,7 +112,7 @@ namespace usbLan
             string str = "EMC:GetOutPower?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -124,14 +124,14 @@ namespace usbLan
             // The reply is not trimmed here; only the parts after splitting get trimmed.
             string rstStr = Global1.sendOrderUSB(usbPort, str);
             Boolean RstValue = false;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             alcPower = 0;
             if (!errorOccur)
             {
                 // Expects "status,power", e.g. "1,-3.5" gives true and -3.5; a reply without a
                 // comma throws on rst[1].
                 string[] rst = rstStr.Split(',');
-                RstValue = (Convert.ToInt32(rst[0].TrimEnd('\0')) == 1) ? true : false;
+                RstValue = Convert.ToInt32(rst[0].TrimEnd('\0')) == 1;
                 // rst[1] carries the USB padding; Convert.ToDecimal accepts trailing whitespace
                 // but not '\0', so this relies on the padding being gone.
                 alcPower = Convert.ToDecimal(rst[1], System.Globalization.CultureInfo.InvariantCulture);// 强制式 类型 转换
@@ -152,7 +152,7 @@ namespace usbLan
             string str = "EMC:GetTemp?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -162,7 +162,7 @@ namespace usbLan
         {
             string str = "EMC:GetFreqRange?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str).TrimEnd('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             decimal[] RstValue = new decimal[2];
             if (!errorOccur)
             {
@@ -179,7 +179,7 @@ namespace usbLan
         {
             string str = "EMC:GetAttRange?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str).TrimEnd('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             decimal[] RstValue = new decimal[2];
             if (!errorOccur)
             {
@@ -206,7 +206,7 @@ namespace usbLan
             // This command has no "EMC:" prefix, unlike the other amplifier commands.
             string str = "getWorkstatus?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str);
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             int RstValue = 0;
             if (!errorOccur)
             {
@@ -230,7 +230,7 @@ namespace usbLan
             string str = "EMC:GetAGC?;";
             string rstStr = Global1.sendOrderUSB(usbPort, str);
             rstStr = rstStr.Trim('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             CuGain = 0;
 
             Boolean RstValue = false;
@@ -240,7 +240,7 @@ namespace usbLan
                 // Expects three fields, "status,agc,gain"; fewer fields throw on the missing
                 // index.
                 string[] rst = rstStr.Split(',');
-                RstValue = (Convert.ToInt32(rst[0].TrimEnd('\0')) == 1) ? true : false;
+                RstValue = Convert.ToInt32(rst[0].TrimEnd('\0')) == 1;
                 AgcValue = Convert.ToDecimal(rst[1], System.Globalization.CultureInfo.InvariantCulture);
                 CuGain = Convert.ToDecimal(rst[2], System.Globalization.CultureInfo.InvariantCulture);
             }
@@ -294,9 +294,9 @@ namespace usbLan
             // before parsing deals with it.
             string rstStr = Global1.sendOrderTCP(tcpConnect, str);
             Boolean RstValue = false;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
-                RstValue = (Convert.ToInt32(rstStr.TrimEnd('\0')) == 1) ? true : false;
+                RstValue = Convert.ToInt32(rstStr.TrimEnd('\0')) == 1;
             return RstValue;
         }
 
@@ -305,7 +305,7 @@ namespace usbLan
             string str = "EMC:GetFreq?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -316,7 +316,7 @@ namespace usbLan
             string str = "EMC:GetATT?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -334,7 +334,7 @@ namespace usbLan
             string str = "EMC:GetOutPower?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -345,12 +345,12 @@ namespace usbLan
             string str = "EMC:GetAlcStatus?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str);
             Boolean RstValue = false;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             alcPower = 0;
             if (!errorOccur)
             {
                 string[] rst = rstStr.Split(',');
-                RstValue = (Convert.ToInt32(rst[0].TrimEnd('\0')) == 1) ? true : false;
+                RstValue = Convert.ToInt32(rst[0].TrimEnd('\0')) == 1;
                 alcPower = Convert.ToDecimal(rst[1], System.Globalization.CultureInfo.InvariantCulture);// 强制式 类型 转换
             }
             return RstValue;
@@ -368,7 +368,7 @@ namespace usbLan
             string str = "EMC:GetTemp?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str).TrimEnd('\0');
             decimal RstValue = 0;
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             if (!errorOccur)
                 RstValue = Convert.ToDecimal(rstStr, System.Globalization.CultureInfo.InvariantCulture);
             return RstValue;
@@ -378,7 +378,7 @@ namespace usbLan
         {
             string str = "EMC:GetFreqRange?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str).TrimEnd('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             decimal[] RstValue = new decimal[2];
             if (!errorOccur)
             {
@@ -393,7 +393,7 @@ namespace usbLan
         {
             string str = "EMC:GetAttRange?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str).TrimEnd('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             decimal[] RstValue = new decimal[2];
             if (!errorOccur)
             {
@@ -416,7 +416,7 @@ namespace usbLan
         {
             string str = "getWorkstatus?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str);
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             int RstValue = 0;
             if (!errorOccur)
             {
@@ -438,14 +438,14 @@ namespace usbLan
             string str = "EMC:GetAGC?;";
             string rstStr = Global1.sendOrderTCP(tcpConnect, str);
             rstStr = rstStr.Trim('\0');
-            compareErrorCoede(rstStr);
+            compareErrorCode(rstStr);
             CuGain = 0;
             Boolean RstValue = false;
             AgcValue = 0;
             if (!errorOccur)
             {
                 string[] rst = rstStr.Split(',');
-                RstValue = (Convert.ToInt32(rst[0].TrimEnd('\0')) == 1) ? true : false;
+                RstValue = Convert.ToInt32(rst[0].TrimEnd('\0')) == 1;
                 AgcValue = Convert.ToDecimal(rst[1], System.Globalization.CultureInfo.InvariantCulture);
                 CuGain = Convert.ToDecimal(rst[2], System.Globalization.CultureInfo.InvariantCulture);
             }
@@ -454,7 +454,7 @@ namespace usbLan
  
         //==============================================================
         //Deal returned value
-        private static void compareErrorCoede(string str)
+        private static void compareErrorCode(string str)
         {
             // Stored trimmed, so getErrorCode returns the bare reply even when there was no error.
             errorCode = str.TrimEnd('\0');
