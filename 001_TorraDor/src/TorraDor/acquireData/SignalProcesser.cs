@@ -195,7 +195,7 @@ namespace TorraDor.acquireData
             System.IO.Ports.SerialPort port = new System.IO.Ports.SerialPort();
             port.PortName = comPort;
             port.BaudRate = baudrate;
-            bool bool9600 = (baudrate == 115200) ? false : true;
+            bool bool9600 = baudrate != 115200;
             port.StopBits = System.IO.Ports.StopBits.One;
             port.DataBits = 8;
             port.Parity = System.IO.Ports.Parity.None;
@@ -312,7 +312,7 @@ namespace TorraDor.acquireData
             client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
             client.SendTo(bs, remote);  //进行广播            
             IPEndPoint local = new IPEndPoint(IPAddress.Any, 0);
-            EndPoint sender = (EndPoint)local;
+            EndPoint sender = local;
             client.ReceiveTimeout = 10;
             Thread.Sleep(waitTime);
             int okTimes = 0;
@@ -466,7 +466,7 @@ namespace TorraDor.acquireData
                     }
                 }
             }
-            bStatus = recStr.Length <= 0 ? false : true;
+            bStatus = recStr.Length > 0;
             return bStatus;
         }
 

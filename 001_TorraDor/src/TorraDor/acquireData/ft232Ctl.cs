@@ -106,18 +106,18 @@ namespace TorraDor.acquireData
             try
             {
                 //1. RST_MCU 拉低 100msec
-                ftStatus = cuFtdiDevice.SetBitMode(oValue, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                ftStatus = cuFtdiDevice.SetBitMode(oValue, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                 retB = (ftStatus == FTDI.FT_STATUS.FT_OK);
                 Thread.Sleep(100);
                 // The OR keeps the mode bits from the first step and adds the hold value, so the
                 // normal path drives 0xF0 | 0xF4 = 0xF4 and the bootloader path 0xF8 | 0xF4 =
                 // 0xFC.
-                ftStatus = cuFtdiDevice.SetBitMode(oValue |= CbusOutValue[2], (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                ftStatus = cuFtdiDevice.SetBitMode(oValue |= CbusOutValue[2], FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                 retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
                 Thread.Sleep(100);
                 // Clearing bit 2 (0xFB mask) drops only the hold bit, returning to the first
                 // value: 0xF4 -> 0xF0, or 0xFC -> 0xF8.
-                ftStatus = cuFtdiDevice.SetBitMode(oValue &= 0xFB, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                ftStatus = cuFtdiDevice.SetBitMode(oValue &= 0xFB, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                 retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
             }
             catch { retB = false; }
@@ -130,17 +130,17 @@ namespace TorraDor.acquireData
             {
                     // The BootLoader argument is not read here; this sequence always steps 0xF8,
                     // 0xFC, 0xF8, then 0xF0, with 100 and 500 ms holds between writes.
-                    ftStatus = cuFtdiDevice.SetBitMode(0xF8, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                    ftStatus = cuFtdiDevice.SetBitMode(0xF8, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                     retB = (ftStatus == FTDI.FT_STATUS.FT_OK);
                     Thread.Sleep(100);
 
-                    ftStatus = cuFtdiDevice.SetBitMode(0xFC, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                    ftStatus = cuFtdiDevice.SetBitMode(0xFC, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                     retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
                     Thread.Sleep(500);
-                    ftStatus = cuFtdiDevice.SetBitMode(0xF8, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                    ftStatus = cuFtdiDevice.SetBitMode(0xF8, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                     retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
                     Thread.Sleep(500);
-                    ftStatus = cuFtdiDevice.SetBitMode(0xF0, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                    ftStatus = cuFtdiDevice.SetBitMode(0xF0, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                     retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
                }
             catch { retB = false; }
@@ -213,7 +213,7 @@ namespace TorraDor.acquireData
                     cuModeStatus = (level[i]) ? (byte)(cuModeStatus | tempOut) : (byte)(cuModeStatus & tempOut);
                 }
 
-                ftStatus = cuFtdiDevice.SetBitMode(cuModeStatus, (byte)FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
+                ftStatus = cuFtdiDevice.SetBitMode(cuModeStatus, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                 retB &= (ftStatus == FTDI.FT_STATUS.FT_OK);
 
 
@@ -235,7 +235,7 @@ namespace TorraDor.acquireData
 
             for (uint index = 0; index < devCount; index++)
             {
-                retVal = cuFtdiDevice.OpenByIndex(Convert.ToUInt32(index));
+                retVal = cuFtdiDevice.OpenByIndex(index);
                 FTDI.FT232R_EEPROM_STRUCTURE eeprom = new FTDI.FT232R_EEPROM_STRUCTURE();
                 retVal = cuFtdiDevice.ReadFT232REEPROM(eeprom);
 
