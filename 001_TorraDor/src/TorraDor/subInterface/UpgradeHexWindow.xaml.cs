@@ -1,3 +1,4 @@
+using FTD2XX_NET;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -474,11 +475,11 @@ namespace TorraDor
                                                             {
                                                                 acquireData.ft232Ctl.ftOpenDev(DeviceIdx);
                                                                 //重启单片机
-                                                                acquireData.ft232Ctl.cuFtdiDevice.SetBitMode(0xF0, 0x20);
+                                                                acquireData.ft232Ctl.cuFtdiDevice.SetBitMode(0xF0, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                                                                 Thread.Sleep(500);
-                                                                acquireData.ft232Ctl.cuFtdiDevice.SetBitMode(0xF4, 0x20);
+                                                                acquireData.ft232Ctl.cuFtdiDevice.SetBitMode(0xF4, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                                                                 Thread.Sleep(500);
-                                                                acquireData.ft232Ctl.cuFtdiDevice.SetBitMode(0xF0, 0x20);
+                                                                acquireData.ft232Ctl.cuFtdiDevice.SetBitMode(0xF0, FTDI.FT_BIT_MODES.FT_BIT_MODE_CBUS_BITBANG);
                                                                 acquireData.ft232Ctl.closeDev();
                                                                 vm.ProgressBarvalue = vm.ProgressBarMaxvalue;
                                                             }
