@@ -221,7 +221,7 @@ namespace TorraDor
                                     IsEnabled = false;
                                 });
                                 isDownloading = true;
-                                uint SN;
+                                uint devCount;
                                 string CMCOM;
                                 bool exist_flag;
                                 int DeviceIdx;
@@ -272,18 +272,18 @@ namespace TorraDor
                                 // starts at 6, so any path that never sets it reports "Upgrade
                                 // failed!".
                                 string[] E2prompt = {"Upgrade Successful!\r\nPlease restart the device!","Connect failed!","Handshake failed","Write unprotect failed!","reHandshake failed!","Erase Memeroy failed!","Upgrade failed!","Set Product Information failed!","Restart Failed!","The hex file is wrong!","No product found!" };
-                                SN = 0;
+                                devCount = 0;
                                 CMCOM = "";
                                 exist_flag = false;
                                 DeviceIdx = 0;
                                 Stopwatch stopwatch = new Stopwatch();
                                 stopwatch.Start();
-                                acquireData.ft232Ctl.getFT232DevCount(out SN);
+                                acquireData.ft232Ctl.getFT232DevCount(out devCount);
                                 // This walks every FTDI device and keeps open only the one whose
                                 // COM name matches the chosen port. The match ignores case. Every
                                 // non-matching device is closed again before the next index is
                                 // tried.
-                                for (int iDev = 0; iDev < SN; iDev++)
+                                for (int iDev = 0; iDev < devCount; iDev++)
                                 {
                                     acquireData.ft232Ctl.ftOpenDev(iDev);
                                     acquireData.ft232Ctl.getCuFT232COM(out CMCOM);
