@@ -751,11 +751,11 @@ namespace TorraDor
 
         private void License_clicked(object sender, RoutedEventArgs e)
         {
-            License inspection = new License();
-            inspection.Owner = this;
-            inspection.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            License license = new License();
+            license.Owner = this;
+            license.WindowStartupLocation = WindowStartupLocation.CenterOwner;
            
-            inspection.Show();
+            license.Show();
         }
 
         private void UpdateScreen_clicked(object sender, RoutedEventArgs e)
