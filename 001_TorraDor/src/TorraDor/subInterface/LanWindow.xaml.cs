@@ -53,8 +53,8 @@ namespace TorraDor.subInterface
         {
             int oldPortt = Convert.ToInt32(oldPort);
             bool flag = false;
-            string srtString = "SetIP(" + MAC + "," + newIP + "," + newSubmask + "," + newGateway + "," + newPort.ToString() + ");";
-            string str = SignalProcesser.sendOrderUDP(vm.LoaclIpAddress, 35754, srtString, 500).TrimEnd('\0');
+            string order = "SetIP(" + MAC + "," + newIP + "," + newSubmask + "," + newGateway + "," + newPort.ToString() + ");";
+            string str = SignalProcesser.sendOrderUDP(vm.LoaclIpAddress, 35754, order, 500).TrimEnd('\0');
             if (str.IndexOf("Successful") > -1)
             {
                 flag = true;
@@ -74,23 +74,23 @@ namespace TorraDor.subInterface
                 set_btn.IsEnabled = false;
                 vm.Devices.Clear();
                 // Each device answers with one line, and the lines are separated by '\r'.
-                string[] aa = SignalProcesser.sendOrderUDP(vm.LoaclIpAddress, 35754, "Get52Device46Information;", 10).Split('\r');
+                string[] lines = SignalProcesser.sendOrderUDP(vm.LoaclIpAddress, 35754, "Get52Device46Information;", 10).Split('\r');
                 // A line equal to the one before it is emptied, so back-to-back repeats are listed
                 // once. For example, "a","a","b" becomes "a","","b".
-                for (int i = 0; i < aa.Length - 1; i++)
+                for (int i = 0; i < lines.Length - 1; i++)
                 {
-                    if (string.Compare(aa[i], aa[i + 1]) == 0)
+                    if (string.Compare(lines[i], lines[i + 1]) == 0)
                     {
-                        aa[i + 1] = aa[i + 1].Remove(0);
+                        lines[i + 1] = lines[i + 1].Remove(0);
                     }
                 }
                 int count = 0;
                 vm.Devices.Clear();
-                for (int i = 0; i < aa.Length; i++)
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    if (aa[i] != "")
+                    if (lines[i] != "")
                     {
-                        string temp1 = aa[i];
+                        string temp1 = lines[i];
                         // Only the text before the first ';' is kept. A ';' at position 0 leaves
                         // the line whole.
                         int index = temp1.IndexOf(';');
@@ -98,23 +98,23 @@ namespace TorraDor.subInterface
                         {
                             temp1 = temp1.Substring(0, index);
                         }
-                        string[] bb = temp1.Split(',');
+                        string[] fields = temp1.Split(',');
                         // Field 4 must match the manufacturer, ignoring case. A line with fewer
                         // than 11 fields throws, and the catch below reports it as a network
                         // error.
-                        if (string.Compare(bb[4], SystemPrameters.Manufacture, true) == 0)
+                        if (string.Compare(fields[4], SystemPrameters.Manufacture, true) == 0)
                         {
                             Device device = new Device();
                             // IDs count from 1 over accepted devices only, so skipped lines leave
                             // no gaps.
                             device.ID = (count + 1).ToString();
-                            device.PN = bb[2].Trim();
-                            device.SN = bb[3].Trim();
-                            device.MAC = bb[6];
-                            device.IPAddress = bb[7];
-                            device.Mask = bb[8];
-                            device.Gateway = bb[9];
-                            device.Port = bb[10];
+                            device.PN = fields[2].Trim();
+                            device.SN = fields[3].Trim();
+                            device.MAC = fields[6];
+                            device.IPAddress = fields[7];
+                            device.Mask = fields[8];
+                            device.Gateway = fields[9];
+                            device.Port = fields[10];
                             vm.Devices.Add(device);
                             count++;
                         }
