@@ -63,7 +63,7 @@ namespace TorraDor.subInterface
                 // selection keeps its old value.
                 vm.SerielPorts.Clear();
                 //acquire all of available COMs
-                Thread recMsgThread = new Thread(new ThreadStart(() =>
+                Thread refreshComsThread = new Thread(new ThreadStart(() =>
                 {
                     // The scan runs off the UI thread so the window stays responsive while ports
                     // are probed.
@@ -85,8 +85,8 @@ namespace TorraDor.subInterface
                     }));
                 }));
                 // A background thread does not keep the process alive after the window closes.
-                recMsgThread.IsBackground = true;
-                recMsgThread.Start();
+                refreshComsThread.IsBackground = true;
+                refreshComsThread.Start();
             }
         }
 
