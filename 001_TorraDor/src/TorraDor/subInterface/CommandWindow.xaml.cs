@@ -113,8 +113,7 @@ namespace TorraDor.subInterface
         }
 
         /// <summary>
-        /// Runs synchronously. Index 0 assumes refreshLocalIPs returns at least one address; an
-        /// empty list throws ArgumentOutOfRangeException.
+        /// Runs synchronously.
         /// </summary>
         private void refreshIPs()
         {
