@@ -435,7 +435,7 @@ namespace TorraDor.subInterface
                                     }
                                     this.Dispatcher.Invoke((Action)(() =>
                                     {
-                                        vm.CurrentAlarm = alarm[0] ? redLight : greenLight; ;
+                                        vm.CurrentAlarm = alarm[0] ? redLight : greenLight;
                                         vm.CurrentImbalancAlarm = alarm[1] ? redLight : greenLight;
                                         vm.TemperatureAlarm = alarm[2] ? redLight : greenLight;
                                         vm.InputPowerAlarm = alarm[3] ? redLight : greenLight;
