@@ -499,11 +499,11 @@ namespace TorraDor.subInterface
                                 // OutputVSWR Value
                                 if(EMCWorkParameters.VSWR_ENABLE)
                                 {
-                                    string inpower = (SignalProcesser.Usb ? usbLan.emcBenchtopAmplifier.getOutputVswrUSB(SignalProcesser.SerialPort) :
+                                    string vswr = (SignalProcesser.Usb ? usbLan.emcBenchtopAmplifier.getOutputVswrUSB(SignalProcesser.SerialPort) :
                                         usbLan.emcBenchtopAmplifier.getOutputVswrTCP(SignalProcesser.TcpSocket));
                                     this.Dispatcher.Invoke((Action)(() =>
                                     {
-                                        vm.OutputVSWR = inpower;
+                                        vm.OutputVSWR = vswr;
                                     }));
                                 }
                             }
@@ -1178,8 +1178,8 @@ namespace TorraDor.subInterface
 
                 vm.Records.Add(record);
 
-                var border = _listView.Items[_listView.Items.Count - 1];
-                _listView.ScrollIntoView(border);
+                var lastItem = _listView.Items[_listView.Items.Count - 1];
+                _listView.ScrollIntoView(lastItem);
             }));
         }
 
@@ -1346,11 +1346,11 @@ namespace TorraDor.subInterface
         {
             gotoRecordTab();
 
-            LogWindow messageBox = new LogWindow();
-            messageBox.Owner = this;
-            messageBox.Left = this.Left + this.Width / 2 - messageBox.Width / 2;
-            messageBox.Top = this.Top + this.Height / 2 - messageBox.Height / 2;
-            messageBox.ShowDialog();
+            LogWindow logWindow = new LogWindow();
+            logWindow.Owner = this;
+            logWindow.Left = this.Left + this.Width / 2 - logWindow.Width / 2;
+            logWindow.Top = this.Top + this.Height / 2 - logWindow.Height / 2;
+            logWindow.ShowDialog();
         }
 
         private void GainLock_btn_click(object sender, RoutedEventArgs e)
@@ -1574,11 +1574,11 @@ namespace TorraDor.subInterface
 
         private void log_menu_clicked(object sender, RoutedEventArgs e)
         {
-            LogWindow messageBox = new LogWindow();
-            messageBox.Owner = this;
-            messageBox.Left = this.Left + this.Width / 2 - messageBox.Width / 2;
-            messageBox.Top = this.Top + this.Height / 2 - messageBox.Height / 2;
-            messageBox.ShowDialog();
+            LogWindow logWindow = new LogWindow();
+            logWindow.Owner = this;
+            logWindow.Left = this.Left + this.Width / 2 - logWindow.Width / 2;
+            logWindow.Top = this.Top + this.Height / 2 - logWindow.Height / 2;
+            logWindow.ShowDialog();
         }
 
         private void Remote_menu_click(object sender, RoutedEventArgs e)
@@ -1599,12 +1599,12 @@ namespace TorraDor.subInterface
         }
         private void fileMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            DownloadFiles mylogmenu = new DownloadFiles();
-            mylogmenu.Owner = this;
-            mylogmenu.Left = this.Left + (this.Width - mylogmenu.Width) / 2;
-            mylogmenu.Top = this.Top + (this.Height - mylogmenu.Height) / 2;
+            DownloadFiles downloadWindow = new DownloadFiles();
+            downloadWindow.Owner = this;
+            downloadWindow.Left = this.Left + (this.Width - downloadWindow.Width) / 2;
+            downloadWindow.Top = this.Top + (this.Height - downloadWindow.Height) / 2;
 
-            mylogmenu.ShowDialog();
+            downloadWindow.ShowDialog();
         }
 
         private void gotoRecordTab()
