@@ -101,7 +101,7 @@ namespace TorraDor.subInterface
 
             vm.AGC_ALCVisibility = false;
 
-            LocationChanged += MainWindow_LocationChanged;
+            LocationChanged += WorkSpace_LocationChanged;
             
             rfStatus = false;
 
@@ -1718,7 +1718,7 @@ namespace TorraDor.subInterface
             }
         }
 
-        private void MainWindow_LocationChanged(object sender, EventArgs e)
+        private void WorkSpace_LocationChanged(object sender, EventArgs e)
         {
             SystemPrameters.CurrentWindowLeft = this.Left;
             SystemPrameters.CurrentWindowTop = this.Top;
