@@ -116,8 +116,8 @@ namespace TorraDor.subInterface
             if(!EMCWorkParameters.VSWR_ENABLE)
             {
                 _vswrBtn.IsEnabled = false;
-                vm.InputPWTextBFx = "gray";
-                vm.InputPWValueBFx = "gray";
+                vm.OutputVSWRTextBF = "gray";
+                vm.OutputVSWRValueBF = "gray";
             }
             if (!EMCWorkParameters.INPOWER_ENABLE)
             {

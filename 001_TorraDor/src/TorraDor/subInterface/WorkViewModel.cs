@@ -329,7 +329,7 @@ namespace TorraDor.subInterface
         }
         
         /// <summary>
-        /// Paired label and value strings for the BF and BFx input power displays.
+        /// Paired label and value strings for the input power and output VSWR displays.
         /// </summary>
         private string inputPWTextBF;
         public string InputPWTextBF
@@ -343,17 +343,17 @@ namespace TorraDor.subInterface
             get { return inputPWValueBF; }
             set { inputPWValueBF = value; RaisePropertyChanged("InputPWValueBF"); }
         }
-        private string inputPWTextBFx;
-        public string InputPWTextBFx
+        private string outputVSWRTextBF;
+        public string OutputVSWRTextBF
         {
-            get { return inputPWTextBFx; }
-            set { inputPWTextBFx = value; RaisePropertyChanged("InputPWTextBFx"); }
+            get { return outputVSWRTextBF; }
+            set { outputVSWRTextBF = value; RaisePropertyChanged("OutputVSWRTextBF"); }
         }
-        private string inputPWValueBFx;
-        public string InputPWValueBFx
+        private string outputVSWRValueBF;
+        public string OutputVSWRValueBF
         {
-            get { return inputPWValueBFx; }
-            set { inputPWValueBFx = value; RaisePropertyChanged("InputPWValueBFx"); }
+            get { return outputVSWRValueBF; }
+            set { outputVSWRValueBF = value; RaisePropertyChanged("OutputVSWRValueBF"); }
         }
     }
 }
