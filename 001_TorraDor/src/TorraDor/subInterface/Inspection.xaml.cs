@@ -154,7 +154,7 @@ namespace TorraDor.subInterface
                     logFiles = logOperation.listFiles(SignalProcesser.SerialPort);
 
                     // The bar maximum is the fixed status budget of 812 steps, plus one step per
-                    // log file (line 337 advances once per file), plus 100 steps of headroom. For
+                    // log file (the listing loop below advances once per file), plus 100 steps of headroom. For
                     // example, with 5 log files the maximum is 812 + 5 + 100 = 917.
                     int commandCount = 812 + logFiles.Length + 100; // 需要获取的数据条数
                     Console.WriteLine("commandCount:" + commandCount.ToString());
@@ -284,10 +284,10 @@ namespace TorraDor.subInterface
                         {
                             int logId = 1;
                             DateTime fileTime = new DateTime();
-                            // Together with line 334, this sets the inclusive bounds of today.
+                            // earlyTime and latestTime set the inclusive bounds of today.
                             // File dates are parsed from yyMMdd, which gives midnight, so in
-                            // practice only files stamped with today's date pass the test on line
-                            // 347.
+                            // practice only files stamped with today's date pass the date test
+                            // in the loop below.
                             DateTime earlyTime = DateTime.ParseExact(TimeSetting + "000000", "yyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                             DateTime latestTime = DateTime.ParseExact(TimeSetting + "235959", "yyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                             for (int iii = 0; iii < logFiles.Length; iii++)
