@@ -1,4 +1,3 @@
-global using Global1 = USB_Control_Panel.Global;
 using System;
 using System.Collections.Generic;
 using System.IO;

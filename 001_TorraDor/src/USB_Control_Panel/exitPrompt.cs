@@ -20,8 +20,8 @@ namespace USB_Control_Panel
             InitializeComponent();
             // Must run after InitializeComponent, or the designer's icon and title would replace
             // these.
-            this.Icon = Global1.formIco;
-            this.Text = Global1.formName;
+            this.Icon = Global.formIco;
+            this.Text = Global.formName;
         }
         private void exitForm_Click(object sender, EventArgs e)
         {

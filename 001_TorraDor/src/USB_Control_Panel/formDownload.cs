@@ -38,19 +38,19 @@ namespace USB_Control_Panel
         public formDownload()
         {
             InitializeComponent();
-            tbVer.Text = Global1.ver;
-            this.Icon = Global1.formIco;
-            this.Name = Global1.formName;
+            tbVer.Text = Global.ver;
+            this.Icon = Global.formIco;
+            this.Name = Global.formName;
             refreshCOMnames();
             getBaudrate();
             pbBar.Value = 0;
             
-            if(Global1.connect_s)
+            if(Global.connect_s)
             {
                 // currDeviceInfos is read by fixed index both here and in btnStart_Click. Indices
                 // 2 and 3 are shown as PN and SN, and 4 and 5 as versions.
-                tbInfo.Text = "PN:" + Global1.currDeviceInfos[2] + ",SN:" + Global1.currDeviceInfos[3];
-                tbDevVer.Text = Global1.currDeviceInfos[4] + "," + Global1.currDeviceInfos[5];
+                tbInfo.Text = "PN:" + Global.currDeviceInfos[2] + ",SN:" + Global.currDeviceInfos[3];
+                tbDevVer.Text = Global.currDeviceInfos[4] + "," + Global.currDeviceInfos[5];
             }
             else
             {
@@ -101,7 +101,7 @@ namespace USB_Control_Panel
                 // Only deviceCode 0 gets this text command, sent 8N1. ReadByte waits up to 1 s for
                 // one byte, which is discarded; a device that does not answer then fails the
                 // handshake.
-                if (Global1.deviceCode == 0)
+                if (Global.deviceCode == 0)
                 {
                     string orderUpdateFW = "StartUpdateFW;";
                     SerialPort updatePort = new SerialPort();
@@ -287,7 +287,7 @@ namespace USB_Control_Panel
                                 System.Threading.Thread.Sleep(200);
                             try
                             {
-                                string strIDN = Global1.sendOrderUSB(cb_port.Text, Global1.ctlBaud, "*IDN?;");
+                                string strIDN = Global.sendOrderUSB(cb_port.Text, Global.ctlBaud, "*IDN?;");
                                 if (strIDN.Length >= 5) break;
                             }
                             catch { }
@@ -295,13 +295,13 @@ namespace USB_Control_Panel
 
                             ////////////////Set Parameter///////////////////////
                             string strPara = "";
-                            if (Global1.deviceCode == 3 || Global1.deviceCode == 4)
+                            if (Global.deviceCode == 3 || Global.deviceCode == 4)
                             {
                                 // currDeviceInfos[1] gives how many extra fields follow from index
                                 // 12. For example, with 2 the suffix is ",f12,f13);".
-                                for (int i1 = 0; i1 < Convert.ToInt32(Global1.currDeviceInfos[1]); i1++)
+                                for (int i1 = 0; i1 < Convert.ToInt32(Global.currDeviceInfos[1]); i1++)
                                 {
-                                    strPara += "," + Global1.currDeviceInfos[i1+12];
+                                    strPara += "," + Global.currDeviceInfos[i1+12];
                                 }
                                 strPara += ");";
                             }
@@ -309,22 +309,22 @@ namespace USB_Control_Panel
                             {
                                 strPara = ");";
                             }
-                            if (Global1.connect_s)
+                            if (Global.connect_s)
                             {
                                 // Order sent: fields 0, 1, 2, 3, 6 and 11, then the optional
                                 // suffix.
-                                string orderSetPara = "SetConfiguration(" + Global1.currDeviceInfos[0]
-                                    + "," + Global1.currDeviceInfos[1]
-                                    + "," + Global1.currDeviceInfos[2]
-                                    + "," + Global1.currDeviceInfos[3]
-                                    + "," + Global1.currDeviceInfos[6]
-                                    + "," + Global1.currDeviceInfos[11]
+                                string orderSetPara = "SetConfiguration(" + Global.currDeviceInfos[0]
+                                    + "," + Global.currDeviceInfos[1]
+                                    + "," + Global.currDeviceInfos[2]
+                                    + "," + Global.currDeviceInfos[3]
+                                    + "," + Global.currDeviceInfos[6]
+                                    + "," + Global.currDeviceInfos[11]
                                     + strPara;
 
                                 try
                                 {
-                                    Global1.cuCOMport = Global1.openUSBport(Global1.ctlPort, Global1.ctlBaud);
-                                    Global1.sendStrCOM(Global1.cuCOMport, orderSetPara);
+                                    Global.cuCOMport = Global.openUSBport(Global.ctlPort, Global.ctlBaud);
+                                    Global.sendStrCOM(Global.cuCOMport, orderSetPara);
                                     System.Threading.Thread.Sleep(10);
                                     string strReturn = "";
                                     // Waits up to 15 s, checking once per second and advancing the
@@ -333,10 +333,10 @@ namespace USB_Control_Panel
                                     {
                                         pbBar.Value = Math.Min(pbBar.Value + 1, pbBar.Maximum);
                                         System.Threading.Thread.Sleep(1000);
-                                        Global1.receiveStrCOM(Global1.cuCOMport, out strReturn);
+                                        Global.receiveStrCOM(Global.cuCOMport, out strReturn);
                                         if (strReturn.Length > 0) break;
                                     }
-                                    Global1.closeUSBport(Global1.cuCOMport);
+                                    Global.closeUSBport(Global.cuCOMport);
                                     
                                     // An empty reply makes Substring throw, which the catch
                                     // reports as result 7. A reply starting with s or S fills the
@@ -370,7 +370,7 @@ namespace USB_Control_Panel
                 }
                 
                 // Blue only for result 0.
-                Form DialogReport = new hintsForm(Global1.formName, strInfo[result], result == 0 ? Color.Blue : Color.Red);
+                Form DialogReport = new hintsForm(Global.formName, strInfo[result], result == 0 ? Color.Blue : Color.Red);
                 DialogReport.ShowDialog();
             }
         }
@@ -674,7 +674,7 @@ namespace USB_Control_Panel
                 tbPath.Text = path;
             else
             {
-                Form rt = new hintsForm(Global1.formName, "Please select a " + strType + " file!", Color.Red);
+                Form rt = new hintsForm(Global.formName, "Please select a " + strType + " file!", Color.Red);
                 rt.ShowDialog();
             }
         }
@@ -682,7 +682,7 @@ namespace USB_Control_Panel
         {
             cb_port.Items.Clear();
             bool isFT_232 = true;
-            string[] comNames = Global1.getCOMnames(isFT_232);
+            string[] comNames = Global.getCOMnames(isFT_232);
 
             for (int i1 = 0; i1 < comNames.Length; i1++)
             {

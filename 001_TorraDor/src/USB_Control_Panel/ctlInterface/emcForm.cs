@@ -13,8 +13,8 @@ namespace USB_Control_Panel.ctlInterface
         /// <summary>
         /// The form runs three threads besides the UI: one starts the other two. threadStart polls
         /// the amplifier in a fixed ten-step cycle. operationWaitThread sends one queued setting at
-        /// a time. They take turns on the single port or socket through Global1.pauseQuery and
-        /// Global1.pausedQuery, so a set command never interleaves with a poll request.
+        /// a time. They take turns on the single port or socket through Global.pauseQuery and
+        /// Global.pausedQuery, so a set command never interleaves with a poll request.
         /// </summary>
         private bool allStop = false;
         private int operationType;
@@ -39,16 +39,16 @@ namespace USB_Control_Panel.ctlInterface
         {
             InitializeComponent();
             Control.CheckForIllegalCrossThreadCalls = false;
-            tbVer.Text = Global1.ver;
-            this.Icon = Global1.formIco;
-            this.Text = Global1.formName;
-            pbLogo.Size = Global1.LogoSize;
-            pbLogo.Image = Global1.formLogo;
-            tbDeviceName.Text = Global1.deviceName[Global1.deviceCode];
-            tbPN.Text = Global1.currDeviceInfos[2];
-            tbSN.Text = Global1.currDeviceInfos[3];
-            tbCtlModel.Text = (Global1.isUSBconnect) ? "USB" : "Ethernet";
-            tbCtlPort.Text = Global1.ctlPort + ":" + Global1.ctlBaud;
+            tbVer.Text = Global.ver;
+            this.Icon = Global.formIco;
+            this.Text = Global.formName;
+            pbLogo.Size = Global.LogoSize;
+            pbLogo.Image = Global.formLogo;
+            tbDeviceName.Text = Global.deviceName[Global.deviceCode];
+            tbPN.Text = Global.currDeviceInfos[2];
+            tbSN.Text = Global.currDeviceInfos[3];
+            tbCtlModel.Text = (Global.isUSBconnect) ? "USB" : "Ethernet";
+            tbCtlPort.Text = Global.ctlPort + ":" + Global.ctlBaud;
             tbSendStr.Text = "";
             tbRecStr.Text = "";
             rfOutputStatus = false;
@@ -65,8 +65,8 @@ namespace USB_Control_Panel.ctlInterface
             btStartMonitor_Click(null, null);
             // Both flags are reset before the worker threads start, so the poll loop does not
             // begin in the paused state.
-            Global1.pauseQuery = false;
-            Global1.pausedQuery = false;
+            Global.pauseQuery = false;
+            Global.pausedQuery = false;
             // The connection is opened on the UI thread before InitialThread starts, so every
             // worker finds cuCOMport or cuTCPconnect already set.
             openCurrConnect();
@@ -95,13 +95,13 @@ namespace USB_Control_Panel.ctlInterface
             {
 
             }
-            if (Global1.isUSBconnect)
+            if (Global.isUSBconnect)
             {
-                usbLan.commonModule.closeConnectUSB(Global1.cuCOMport);
+                usbLan.commonModule.closeConnectUSB(Global.cuCOMport);
             }
             else
             {
-                usbLan.commonModule.closeConnectTCP(Global1.cuTCPconnect);
+                usbLan.commonModule.closeConnectTCP(Global.cuTCPconnect);
             }
             this.Dispose(); //释放内存，免得c#总留在内存中
             System.Threading.Thread.Sleep(300);
@@ -115,7 +115,7 @@ namespace USB_Control_Panel.ctlInterface
             if (formFreq.DialogResult == DialogResult.Yes)
             {
                 operationType = 2;//赋值设置频率，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
-                Global1.pauseQuery = true;
+                Global.pauseQuery = true;
             }
         }
         //设置衰减
@@ -126,7 +126,7 @@ namespace USB_Control_Panel.ctlInterface
             if (formAtt.DialogResult == DialogResult.Yes)
             {
                 operationType = 3;//赋值设置衰减，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
-                Global1.pauseQuery = true;
+                Global.pauseQuery = true;
             }
         }
 
@@ -135,9 +135,9 @@ namespace USB_Control_Panel.ctlInterface
         {
             // ALC and AGC exclude each other. ALC cannot be changed while AGC mode is active and
             // AGC reads ON.
-            if (Global1.ALCorAGC == false && lb_AgcStatus.Text == "ON")
+            if (Global.ALCorAGC == false && lb_AgcStatus.Text == "ON")
             {
-                hintsForm formHint = new hintsForm(Global1.formName, "ALC cannot be set when the AGC is ON", Color.Red);
+                hintsForm formHint = new hintsForm(Global.formName, "ALC cannot be set when the AGC is ON", Color.Red);
                 formHint.ShowDialog();
                 return;
             }
@@ -153,7 +153,7 @@ namespace USB_Control_Panel.ctlInterface
                 // The operation thread acts on operationType only after the poll loop has parked
                 // itself.
                 operationType = 4;//赋值设置ALC状态，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
-                Global1.pauseQuery = true;
+                Global.pauseQuery = true;
             }
         }
         //查看日志
@@ -196,35 +196,35 @@ namespace USB_Control_Panel.ctlInterface
                         // this loop parks here between two steps and reports pausedQuery = true.
                         // The operation thread waits for that flag before it sends. Polling
                         // resumes only when the operation thread clears pauseQuery again.
-                        while (Global1.pauseQuery == true)//正在设置
+                        while (Global.pauseQuery == true)//正在设置
                         {
                             System.Threading.Thread.Sleep(10);
-                            Global1.pausedQuery = true;
+                            Global.pausedQuery = true;
                         }
-                        Global1.pausedQuery = false;
+                        Global.pausedQuery = false;
                         System.Threading.Thread.Sleep(100);
                         try
                         {
                             if (i == 0)
                             {
-                                rfOutputStatus = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getOutputStatusUSB(Global1.cuCOMport) :
-                                                                            usbLan.emcBenchtopAmplifier.getOutputStatusTCP(Global1.cuTCPconnect);
+                                rfOutputStatus = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getOutputStatusUSB(Global.cuCOMport) :
+                                                                            usbLan.emcBenchtopAmplifier.getOutputStatusTCP(Global.cuTCPconnect);
                                 btRFout.Image = (rfOutputStatus) ? Properties.Resources.ON : Properties.Resources.OFF;
                             }
                             else if (i == 1)
                             {
-                                cuFreqValue = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getFrequencyUSB(Global1.cuCOMport) :
-                                                                            usbLan.emcBenchtopAmplifier.getFrequencyTCP(Global1.cuTCPconnect);
+                                cuFreqValue = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getFrequencyUSB(Global.cuCOMport) :
+                                                                            usbLan.emcBenchtopAmplifier.getFrequencyTCP(Global.cuTCPconnect);
                                 tbFreq.Text = cuFreqValue.ToString("F3");
                             }
                             else if (i == 2)
                             {
-                                outputpower = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getOutputPowerUSB(Global1.cuCOMport) :
-                                                                        usbLan.emcBenchtopAmplifier.getOutputPowerTCP(Global1.cuTCPconnect);
+                                outputpower = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getOutputPowerUSB(Global.cuCOMport) :
+                                                                        usbLan.emcBenchtopAmplifier.getOutputPowerTCP(Global.cuTCPconnect);
                                 Double out_power_W = 0;
                                 // A reading outside min_powerout..max_powerout shows "-/-" instead
                                 // of numbers.
-                                if (outputpower < Global1.min_powerout || outputpower > Global1.max_powerout)
+                                if (outputpower < Global.min_powerout || outputpower > Global.max_powerout)
                                 {
                                     tbOutPower.Text = "-/-";
                                 }
@@ -239,32 +239,32 @@ namespace USB_Control_Panel.ctlInterface
                             }
                             else if (i == 3)
                             {
-                                if (Global1.ALC_ENABLE)//如果ALC不使能的时候，这个命令不响应
+                                if (Global.ALC_ENABLE)//如果ALC不使能的时候，这个命令不响应
                                 {
                                     decimal alcLevel = 0;
-                                    Boolean tmpboolean = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAlcStatusUSB(Global1.cuCOMport, out alcLevel) :
-                                                                            usbLan.emcBenchtopAmplifier.getAlcStatusTCP(Global1.cuTCPconnect, out alcLevel);
+                                    Boolean tmpboolean = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAlcStatusUSB(Global.cuCOMport, out alcLevel) :
+                                                                            usbLan.emcBenchtopAmplifier.getAlcStatusTCP(Global.cuTCPconnect, out alcLevel);
                                     setAlcCtlStatus(tmpboolean, alcLevel);
                                 }
                             }
                             else if (i == 4)
                             {
-                                cuAttValue = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAttenuationUSB(Global1.cuCOMport) :
-                                                                        usbLan.emcBenchtopAmplifier.getAttenuationTCP(Global1.cuTCPconnect);
+                                cuAttValue = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAttenuationUSB(Global.cuCOMport) :
+                                                                        usbLan.emcBenchtopAmplifier.getAttenuationTCP(Global.cuTCPconnect);
                                 tbAtt.Text = cuAttValue.ToString("F1");
                             }
                             else if (i == 5)
                             {
-                                temperatureValue = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getTemperatureUSB(Global1.cuCOMport) :
-                                                                                    usbLan.emcBenchtopAmplifier.getTemperatureTCP(Global1.cuTCPconnect);
+                                temperatureValue = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getTemperatureUSB(Global.cuCOMport) :
+                                                                                    usbLan.emcBenchtopAmplifier.getTemperatureTCP(Global.cuTCPconnect);
                                 // Shown as Fahrenheit then Celsius. For example, 25 °C gives "77.0
                                 // /  25.0".
                                 tb_Temp.Text = (temperatureValue * Convert.ToDecimal(1.8) + 32).ToString("F1") + "  /  " + temperatureValue.ToString("F1");
                             }
                             else if (i == 9)
                             {
-                                String alarmInfos = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAlarmUSB(Global1.cuCOMport) :
-                                                                                    usbLan.emcBenchtopAmplifier.getAlarmTCP(Global1.cuTCPconnect);
+                                String alarmInfos = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getAlarmUSB(Global.cuCOMport) :
+                                                                                    usbLan.emcBenchtopAmplifier.getAlarmTCP(Global.cuTCPconnect);
                                 // The reply length picks the format. Six comma-separated flags,
                                 // such as "1,0,0,0,0,0" (11 chars), exceed 9 characters. Five
                                 // dot-separated flags, such as "1.0.0.0.0", are exactly 9 and take
@@ -323,20 +323,20 @@ namespace USB_Control_Panel.ctlInterface
                             }
                             else if (i == 6)
                             {
-                                if (Global1.INPOWER_ENABLE)//如果输入功率开关关闭的时候，该命令不响应
+                                if (Global.INPOWER_ENABLE)//如果输入功率开关关闭的时候，该命令不响应
                                 {
                                     String inpower = "";
-                                    inpower = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getInputPowerUSB(Global1.cuCOMport) :
-                                                                         usbLan.emcBenchtopAmplifier.getInputPowerTCP(Global1.cuTCPconnect);
+                                    inpower = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getInputPowerUSB(Global.cuCOMport) :
+                                                                         usbLan.emcBenchtopAmplifier.getInputPowerTCP(Global.cuTCPconnect);
                                     // Trailing NUL padding in the reply would make
                                     // Convert.ToDecimal throw and count as a failed step.
                                     inpower = inpower.Trim('\0');
                                     // For any value but "2" a reading outside
                                     // min_inpower..max_inpower shows "-/-". For "2" the reading is
                                     // always converted and shown.
-                                    if (Global1.currDeviceInfos[1] != "2")
+                                    if (Global.currDeviceInfos[1] != "2")
                                     { 
-                                        if (Convert.ToDecimal(inpower, CultureInfo.InvariantCulture) >= Global1.min_inpower && Convert.ToDecimal(inpower, CultureInfo.InvariantCulture) <= Global1.max_inpower)
+                                        if (Convert.ToDecimal(inpower, CultureInfo.InvariantCulture) >= Global.min_inpower && Convert.ToDecimal(inpower, CultureInfo.InvariantCulture) <= Global.max_inpower)
                                         {
                                             double Inpower_W = Convert.ToDouble(inpower, CultureInfo.InvariantCulture);
                                             // dBm to mW: 10^(dBm/10). For example, 20 dBm gives
@@ -359,22 +359,22 @@ namespace USB_Control_Panel.ctlInterface
                             }
                             else if (i == 7)
                             {
-                                if (Global1.VSWR_ENABLE)//如果输出驻波开关关闭的时候，该命令不响应
+                                if (Global.VSWR_ENABLE)//如果输出驻波开关关闭的时候，该命令不响应
                                 {
-                                    get_vswr = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getOutputVswrUSB(Global1.cuCOMport):
-                                                                     usbLan.emcBenchtopAmplifier.getOutputVswrTCP(Global1.cuTCPconnect);
+                                    get_vswr = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.getOutputVswrUSB(Global.cuCOMport):
+                                                                     usbLan.emcBenchtopAmplifier.getOutputVswrTCP(Global.cuTCPconnect);
                                     tb_vswr.Text = get_vswr;
                                 }
                             }
                             else if (i == 8)
                             {
-                                if (Global1.AGC_ENABLE)//如果AGC不使能的时候，这个命令不响应
+                                if (Global.AGC_ENABLE)//如果AGC不使能的时候，这个命令不响应
                                 {
-                                    // Both values are written into Global1 fields through out, not
+                                    // Both values are written into Global fields through out, not
                                     // into locals of this form.
-                                    Boolean tmpboolean = (Global1.isUSBconnect) ? usbLan.emcBenchtopAmplifier.GetAGCUSB(Global1.cuCOMport, out Global1.newValueAGC, out Global1.newCuGain) :
-                                         usbLan.emcBenchtopAmplifier.GetAGCTCP(Global1.cuTCPconnect, out Global1.newValueAGC, out Global1.newCuGain);
-                                    getAgcStatus(tmpboolean, Global1.newValueAGC,Global1.newCuGain);//获取当前AGC状态
+                                    Boolean tmpboolean = (Global.isUSBconnect) ? usbLan.emcBenchtopAmplifier.GetAGCUSB(Global.cuCOMport, out Global.newValueAGC, out Global.newCuGain) :
+                                         usbLan.emcBenchtopAmplifier.GetAGCTCP(Global.cuTCPconnect, out Global.newValueAGC, out Global.newCuGain);
+                                    getAgcStatus(tmpboolean, Global.newValueAGC,Global.newCuGain);//获取当前AGC状态
                                 }
                             }
                         }
@@ -398,7 +398,7 @@ namespace USB_Control_Panel.ctlInterface
                             // and clears startQuery. The user has to reconnect by hand after
                             // repeated failures.
                             btStartMonitor_Click(null, null);
-                            Form formHint = new hintsForm(Global1.formName, hintStr[i], Color.Red);
+                            Form formHint = new hintsForm(Global.formName, hintStr[i], Color.Red);
                             formHint.ShowDialog();
                             break;
                         }
@@ -408,7 +408,7 @@ namespace USB_Control_Panel.ctlInterface
                 {
                     // With monitoring stopped, pausedQuery stays true so that queued settings can
                     // still be sent.
-                    Global1.pausedQuery = true;
+                    Global.pausedQuery = true;
                 }
             }   //while()
         }            
@@ -420,12 +420,12 @@ namespace USB_Control_Panel.ctlInterface
             // is pending, it checks every 10 ms.
             while (!allStop)
             {
-                if (Global1.pauseQuery)
+                if (Global.pauseQuery)
                 {
                     // Wait until the poll loop has parked between steps. When monitoring is
                     // stopped, the poll loop's idle branch keeps pausedQuery true, so the command
                     // goes out at once.
-                    while (Global1.pausedQuery == false)
+                    while (Global.pausedQuery == false)
                     {
                         System.Threading.Thread.Sleep(10);
                     }
@@ -444,22 +444,22 @@ namespace USB_Control_Panel.ctlInterface
                             try
                             {
                                 tbSendStr.Text = "EMC:SetOutputStatus " + ((!rfOutputStatus) ? "1" : "0") + ";";
-                                if (Global1.isUSBconnect)
+                                if (Global.isUSBconnect)
                                 {
-                                    operationStatus = Global1.sendStrCOM(Global1.cuCOMport, tbSendStr.Text);
+                                    operationStatus = Global.sendStrCOM(Global.cuCOMport, tbSendStr.Text);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str1);
+                                    operationStatus &= Global.receiveStrCOM(Global.cuCOMport, out str1);
                                 }
                                 else
                                 {
-                                    operationStatus = Global1.sendStrTCP(Global1.cuTCPconnect, tbSendStr.Text);
+                                    operationStatus = Global.sendStrTCP(Global.cuTCPconnect, tbSendStr.Text);
                                     System.Threading.Thread.Sleep(10);
                                     // Over TCP, up to three reads are tried, and the first
                                     // non-empty reply is kept. If all three come back empty, str1
                                     // stays empty and the reply checks below fail.
                                     for (int i = 0; i < 3; i++)//3次读取机会
                                     {
-                                        Boolean tmpb = Global1.receiveStrTCP(Global1.cuTCPconnect, out str1);
+                                        Boolean tmpb = Global.receiveStrTCP(Global.cuTCPconnect, out str1);
                                         if (str1.Length > 0)
                                         {
                                             operationStatus &= tmpb;
@@ -497,23 +497,23 @@ namespace USB_Control_Panel.ctlInterface
                         case 2://设置频率
                             // Invariant culture keeps '.' as the decimal point whatever the PC's
                             // locale. For example, 2.5 is sent as "EMC:SetFreq 2.500;".
-                            tbSendStr.Text = "EMC:SetFreq " + Global1.newValueEMC.ToString("F3",CultureInfo.InvariantCulture) + ";";
+                            tbSendStr.Text = "EMC:SetFreq " + Global.newValueEMC.ToString("F3",CultureInfo.InvariantCulture) + ";";
                             str1 = "";
                             try
                             {
-                                if (Global1.isUSBconnect)
+                                if (Global.isUSBconnect)
                                 {
-                                    operationStatus = Global1.sendStrCOM(Global1.cuCOMport, tbSendStr.Text);
+                                    operationStatus = Global.sendStrCOM(Global.cuCOMport, tbSendStr.Text);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str1);
+                                    operationStatus &= Global.receiveStrCOM(Global.cuCOMport, out str1);
                                 }
                                 else
                                 {
-                                    operationStatus = Global1.sendStrTCP(Global1.cuTCPconnect, tbSendStr.Text);
+                                    operationStatus = Global.sendStrTCP(Global.cuTCPconnect, tbSendStr.Text);
                                     System.Threading.Thread.Sleep(10);
                                     for (int i = 0; i < 3; i++)//3次读取机会
                                     {
-                                        Boolean tmpb = Global1.receiveStrTCP(Global1.cuTCPconnect, out str1);
+                                        Boolean tmpb = Global.receiveStrTCP(Global.cuTCPconnect, out str1);
                                         if (str1.Length > 0)
                                         {
                                             operationStatus &= tmpb;
@@ -527,7 +527,7 @@ namespace USB_Control_Panel.ctlInterface
                                 // failed set.
                                 if (string.Compare(str1.Substring(0, 1), "E", true) == 0)
                                 {
-                                    Form hintForm = new hintsForm(Global1.formName, "Parameters invalid!\r\nThe frequency may be out of the range!", Color.Red);
+                                    Form hintForm = new hintsForm(Global.formName, "Parameters invalid!\r\nThe frequency may be out of the range!", Color.Red);
                                     hintForm.ShowDialog();
                                 }
                                 // Success needs the "SF:" prefix. A reply shorter than three
@@ -542,34 +542,34 @@ namespace USB_Control_Panel.ctlInterface
                             {
                                 // The field shows the requested value, not a value read back. The
                                 // next poll of step 1 replaces it with the device's frequency.
-                                tbFreq.Text = Global1.newValueEMC.ToString("F3");
+                                tbFreq.Text = Global.newValueEMC.ToString("F3");
                             }
                             else
                             {
                                 Form hintForm = new hintsForm("USB Control Panel", "Set Frequency Error!", Color.Red);
                                 hintForm.ShowDialog();
                             }
-                            this.addRecordToStrCtl("Set Frequency as " + Global1.newValueEMC.ToString("F3",CultureInfo.InvariantCulture) + ((operationStatus) ? "GHz Successful!" : "GHz Failed!"));
+                            this.addRecordToStrCtl("Set Frequency as " + Global.newValueEMC.ToString("F3",CultureInfo.InvariantCulture) + ((operationStatus) ? "GHz Successful!" : "GHz Failed!"));
                             break;
 
                         case 3://设置衰减水平
-                            tbSendStr.Text = "EMC:SetATT " + Global1.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + ";";
+                            tbSendStr.Text = "EMC:SetATT " + Global.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + ";";
                             str1 = "";
                             try
                             {
-                                if (Global1.isUSBconnect)
+                                if (Global.isUSBconnect)
                                 {
-                                    operationStatus = Global1.sendStrCOM(Global1.cuCOMport, tbSendStr.Text);
+                                    operationStatus = Global.sendStrCOM(Global.cuCOMport, tbSendStr.Text);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str1);
+                                    operationStatus &= Global.receiveStrCOM(Global.cuCOMport, out str1);
                                 }
                                 else
                                 {
-                                    operationStatus = Global1.sendStrTCP(Global1.cuTCPconnect, tbSendStr.Text);
+                                    operationStatus = Global.sendStrTCP(Global.cuTCPconnect, tbSendStr.Text);
                                     System.Threading.Thread.Sleep(10);
                                     for (int i = 0; i < 3; i++)//3次读取机会
                                     {
-                                        Boolean tmpb = Global1.receiveStrTCP(Global1.cuTCPconnect, out str1);
+                                        Boolean tmpb = Global.receiveStrTCP(Global.cuTCPconnect, out str1);
                                         if (str1.Length > 0)
                                         {
                                             operationStatus &= tmpb;
@@ -580,7 +580,7 @@ namespace USB_Control_Panel.ctlInterface
                                 tbRecStr.Text = str1;
                                 if (string.Compare(str1.Substring(0, 1), "E", true) == 0)
                                 {
-                                    Form hintForm = new hintsForm(Global1.formName, "Parameters invalid!\r\nThe attenuation may be out of the range!", Color.Red);
+                                    Form hintForm = new hintsForm(Global.formName, "Parameters invalid!\r\nThe attenuation may be out of the range!", Color.Red);
                                     hintForm.ShowDialog();
                                 }
                                 // As with frequency, success needs the "SA:" prefix, and a shorter
@@ -593,14 +593,14 @@ namespace USB_Control_Panel.ctlInterface
                             }
                             if (operationStatus)
                             {
-                                tbAtt.Text = Global1.newValueEMC.ToString("F1");
+                                tbAtt.Text = Global.newValueEMC.ToString("F1");
                             }
                             else
                             {
                                 Form hintForm = new hintsForm("USB Control Panel", "Set Attenuation Error!", Color.Red);
                                 hintForm.ShowDialog();
                             }
-                            this.addRecordToStrCtl("Set Attenuation as " + Global1.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + ((operationStatus) ? "dB Successful!" : "dB Failed!"));
+                            this.addRecordToStrCtl("Set Attenuation as " + Global.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + ((operationStatus) ? "dB Successful!" : "dB Failed!"));
                             break;
 
                         case 4://设置ALC状态
@@ -608,28 +608,28 @@ namespace USB_Control_Panel.ctlInterface
                             str2 = "";
                             // The ALC setting goes out as two commands in this order: the level
                             // first, then the on/off state.
-                            strtmp = "EMC:SetOutPower " + Global1.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + ";";
-                            str3 = "EMC:SetAlcStatus " + ((Global1.newAlcStatusEMC) ? "1" : "0") + ";";
+                            strtmp = "EMC:SetOutPower " + Global.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + ";";
+                            str3 = "EMC:SetAlcStatus " + ((Global.newAlcStatusEMC) ? "1" : "0") + ";";
                             tbSendStr.Text = strtmp + "\r\n" + str3;
                             try
                             {
-                                if (Global1.isUSBconnect)
+                                if (Global.isUSBconnect)
                                 {
-                                    operationStatus = Global1.sendStrCOM(Global1.cuCOMport, strtmp);
+                                    operationStatus = Global.sendStrCOM(Global.cuCOMport, strtmp);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str1);
+                                    operationStatus &= Global.receiveStrCOM(Global.cuCOMport, out str1);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.sendStrCOM(Global1.cuCOMport, str3);
+                                    operationStatus &= Global.sendStrCOM(Global.cuCOMport, str3);
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str2);
+                                    operationStatus &= Global.receiveStrCOM(Global.cuCOMport, out str2);
                                 }
                                 else
                                 {
-                                    operationStatus = Global1.sendStrTCP(Global1.cuTCPconnect, strtmp);
+                                    operationStatus = Global.sendStrTCP(Global.cuTCPconnect, strtmp);
                                     System.Threading.Thread.Sleep(10);
                                     for (int i = 0; i < 3; i++)//3次读取机会
                                     {
-                                        Boolean tmpb = Global1.receiveStrTCP(Global1.cuTCPconnect, out str1);
+                                        Boolean tmpb = Global.receiveStrTCP(Global.cuTCPconnect, out str1);
                                         if (str1.Length > 0)
                                         {
                                             operationStatus &= tmpb;
@@ -637,11 +637,11 @@ namespace USB_Control_Panel.ctlInterface
                                         }
                                     }
                                     System.Threading.Thread.Sleep(10);
-                                    operationStatus &= Global1.sendStrTCP(Global1.cuTCPconnect, str3);
+                                    operationStatus &= Global.sendStrTCP(Global.cuTCPconnect, str3);
                                     System.Threading.Thread.Sleep(10);
                                     for (int i = 0; i < 3; i++)//3次读取机会
                                     {
-                                        Boolean tmpb = Global1.receiveStrTCP(Global1.cuTCPconnect, out str2);
+                                        Boolean tmpb = Global.receiveStrTCP(Global.cuTCPconnect, out str2);
                                         if (str2.Length > 0)
                                         {
                                             operationStatus &= tmpb;
@@ -654,7 +654,7 @@ namespace USB_Control_Panel.ctlInterface
                                 // range error.
                                 if (string.Compare(str1.Substring(0, 1), "E", true) == 0)
                                 {
-                                    Form hintForm = new hintsForm(Global1.formName, "Parameters invalid!\r\nThe ALC-Level may be out of the range!", Color.Red);
+                                    Form hintForm = new hintsForm(Global.formName, "Parameters invalid!\r\nThe ALC-Level may be out of the range!", Color.Red);
                                     hintForm.ShowDialog();
                                 }
                                 // Both replies must carry their own prefix, "SOP:" for the level
@@ -668,41 +668,41 @@ namespace USB_Control_Panel.ctlInterface
                             }
                             if (operationStatus)
                             {
-                                setAlcCtlStatus(Global1.newAlcStatusEMC, Global1.newValueEMC);
+                                setAlcCtlStatus(Global.newAlcStatusEMC, Global.newValueEMC);
                             }
                             else
                             {
                                 Form hintForm = new hintsForm("USB Control Panel", "Set ALC Status Error!", Color.Red);
                                 hintForm.ShowDialog();
                             }
-                            this.addRecordToStrCtl("Set ALC(" + Global1.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + "dBm," + ((Global1.newAlcStatusEMC) ? "ON" : "OFF") + ")" + ((operationStatus) ? " Successful!" : " Failed!"));
+                            this.addRecordToStrCtl("Set ALC(" + Global.newValueEMC.ToString("F1",CultureInfo.InvariantCulture) + "dBm," + ((Global.newAlcStatusEMC) ? "ON" : "OFF") + ")" + ((operationStatus) ? " Successful!" : " Failed!"));
                             break;
 
                         case 5://设置AGC状态
                             // With AGC disabled nothing is sent or logged, but pauseQuery is still
                             // cleared below.
-                            if (Global1.AGC_ENABLE)//如果AGC不使能的时候，这个命令不响应增益设置
+                            if (Global.AGC_ENABLE)//如果AGC不使能的时候，这个命令不响应增益设置
                             {
                                 str1 = "";
                                 // The state and level go in one command. For example, ON at 12.5
                                 // dB is sent as "EMC:SetAGC 1,12.5;".
-                                str2 = "EMC:SetAGC " + ((Global1.newAgcStatusEMC) ? "1" : "0") + "," + Global1.newValueAGC.ToString("F1", CultureInfo.InvariantCulture) + ";";
+                                str2 = "EMC:SetAGC " + ((Global.newAgcStatusEMC) ? "1" : "0") + "," + Global.newValueAGC.ToString("F1", CultureInfo.InvariantCulture) + ";";
                                 tbSendStr.Text = str2 + "\r\n";
                                 try
                                 {
-                                    if (Global1.isUSBconnect)
+                                    if (Global.isUSBconnect)
                                     {
-                                        operationStatus = Global1.sendStrCOM(Global1.cuCOMport, str2);
+                                        operationStatus = Global.sendStrCOM(Global.cuCOMport, str2);
                                         System.Threading.Thread.Sleep(50);
-                                        operationStatus &= Global1.receiveStrCOM(Global1.cuCOMport, out str1);
+                                        operationStatus &= Global.receiveStrCOM(Global.cuCOMport, out str1);
                                     }
                                     else
                                     {
-                                        operationStatus = Global1.sendStrTCP(Global1.cuTCPconnect, str2);
+                                        operationStatus = Global.sendStrTCP(Global.cuTCPconnect, str2);
                                         System.Threading.Thread.Sleep(100);
                                         for (int i = 0; i < 3; i++)//3次读取机会
                                         {
-                                            Boolean tmpb = Global1.receiveStrTCP(Global1.cuTCPconnect, out str1);
+                                            Boolean tmpb = Global.receiveStrTCP(Global.cuTCPconnect, out str1);
                                             if (str1.Length > 0)
                                             {
                                                 operationStatus &= tmpb;
@@ -715,7 +715,7 @@ namespace USB_Control_Panel.ctlInterface
                                     // without "AGC:" just fails.
                                     if (string.Compare(str1.Substring(0, 2), "E4", true) == 0)
                                     {
-                                        Form hintForm = new hintsForm(Global1.formName, "Parameters invalid!\r\nThe AGC-Level may be out of the range!", Color.Red);
+                                        Form hintForm = new hintsForm(Global.formName, "Parameters invalid!\r\nThe AGC-Level may be out of the range!", Color.Red);
                                         hintForm.ShowDialog();
                                     }
                                     operationStatus &= (str1.Substring(0, 4) == "AGC:");
@@ -727,21 +727,21 @@ namespace USB_Control_Panel.ctlInterface
                                 }
                                 if (operationStatus)
                                 {
-                                    setAgcStatus(Global1.newAgcStatusEMC, Global1.newValueAGC);
+                                    setAgcStatus(Global.newAgcStatusEMC, Global.newValueAGC);
                                 }
                                 else
                                 {
                                     Form hintForm = new hintsForm("USB Control Panel", "Set AGC Status Error!", Color.Red);
                                     hintForm.ShowDialog();
                                 }
-                                this.addRecordToStrCtl("Set AGC(" + Global1.newValueAGC.ToString("F1", CultureInfo.InvariantCulture) + "dB," + ((Global1.newAgcStatusEMC) ? "ON" : "OFF") + ")" + ((operationStatus) ? " Successful!" : " Failed!"));
+                                this.addRecordToStrCtl("Set AGC(" + Global.newValueAGC.ToString("F1", CultureInfo.InvariantCulture) + "dB," + ((Global.newAgcStatusEMC) ? "ON" : "OFF") + ")" + ((operationStatus) ? " Successful!" : " Failed!"));
                             }
                             break;
 
                     }
                     // Clearing the flag releases the poll loop. This runs after every case,
                     // including a skipped AGC set or case 0, so polling never stays paused.
-                    Global1.pauseQuery = false;
+                    Global.pauseQuery = false;
                 }
                 else
                 {
@@ -757,7 +757,7 @@ namespace USB_Control_Panel.ctlInterface
             // labels out. Switching it off leaves the mode as it was.
             if (alcStatus)
             {
-                Global1.ALCorAGC = true;
+                Global.ALCorAGC = true;
                 lb_alc.Text = "ALC Status";
                 lb_showGain.Visible = false;
                 lb_CuGain.Visible = false;
@@ -768,7 +768,7 @@ namespace USB_Control_Panel.ctlInterface
                 lbALCstatus.Visible = true;
             }
 
-            if (Global1.ALCorAGC == false)
+            if (Global.ALCorAGC == false)
             {
                 lb_alc.Text = "AGC Status";
             }
@@ -791,7 +791,7 @@ namespace USB_Control_Panel.ctlInterface
             //AGC当前状态显示，on or off
             if (agcstatus)
             {
-                Global1.ALCorAGC = false;
+                Global.ALCorAGC = false;
                 lb_alc.Text = "AGC Status";
                 lbALCstatus.Visible = false;
                 lbALCvalue.Visible = false;
@@ -806,7 +806,7 @@ namespace USB_Control_Panel.ctlInterface
                 lb_AgcStatus.Text = "OFF";
             }
 
-            if (Global1.ALCorAGC == true)
+            if (Global.ALCorAGC == true)
             { 
                 lb_alc.Text = "ALC Status";
             }
@@ -817,7 +817,7 @@ namespace USB_Control_Panel.ctlInterface
             lb_AgcValue.Text = agcvalue.ToString("F1") + " dB";
 
             // No gain is shown while RF output is off or output power is below min_powerout.
-            if (!rfOutputStatus || outputpower < Global1.min_powerout)
+            if (!rfOutputStatus || outputpower < Global.min_powerout)
             {
                 lb_showGain.Text = "--";
             }
@@ -845,7 +845,7 @@ namespace USB_Control_Panel.ctlInterface
                 lb_AgcValue.Visible = true;
                 lb_showGain.Visible = true;
                 lb_CuGain.Visible = true;
-                Global1.ALCorAGC = false;
+                Global.ALCorAGC = false;
             }
             else
             {
@@ -893,13 +893,13 @@ namespace USB_Control_Panel.ctlInterface
             warningMsg.ShowDialog();
             if (warningMsg.DialogResult == DialogResult.Yes)//重启
             {
-                if (Global1.isUSBconnect)
+                if (Global.isUSBconnect)
                 {
-                    usbLan.commonModule.resetDeviceUSB(Global1.cuCOMport);
+                    usbLan.commonModule.resetDeviceUSB(Global.cuCOMport);
                 }
                 else
                 {
-                    usbLan.commonModule.resetDeviceTCP(Global1.cuTCPconnect);
+                    usbLan.commonModule.resetDeviceTCP(Global.cuTCPconnect);
                 }
                 // After a reset the device restarts and must be reconnected, so this panel closes
                 // itself.
@@ -911,7 +911,7 @@ namespace USB_Control_Panel.ctlInterface
         {
             // No dialog. Each click asks for the opposite of the last confirmed rfOutputStatus.
             operationType = 1;//赋值设置射频开关，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态
-            Global1.pauseQuery = true;
+            Global.pauseQuery = true;
         }
 
         private void btClearError_Click(object sender, EventArgs e)
@@ -953,7 +953,7 @@ namespace USB_Control_Panel.ctlInterface
 
         private void pbHelp_Click(object sender, EventArgs e)
         {
-            Global1.openPDF("Operation Manual-EMC Benchtop Amplifier.pdf");
+            Global.openPDF("Operation Manual-EMC Benchtop Amplifier.pdf");
         }
 
         //==========================================================
@@ -985,19 +985,19 @@ namespace USB_Control_Panel.ctlInterface
         /// </summary>
         private void queryFreqAndAttRange()
         {
-            // Fills Global1.emcFreqRange and emcAttRange, with a 10 ms gap between the two
+            // Fills Global.emcFreqRange and emcAttRange, with a 10 ms gap between the two
             // requests.
-            if (Global1.isUSBconnect)
+            if (Global.isUSBconnect)
             {
-                Global1.emcFreqRange = usbLan.emcBenchtopAmplifier.getFrequencyRangeUSB(Global1.cuCOMport);
+                Global.emcFreqRange = usbLan.emcBenchtopAmplifier.getFrequencyRangeUSB(Global.cuCOMport);
                 System.Threading.Thread.Sleep(10);
-                Global1.emcAttRange = usbLan.emcBenchtopAmplifier.getAttenuationRangeUSB(Global1.cuCOMport);
+                Global.emcAttRange = usbLan.emcBenchtopAmplifier.getAttenuationRangeUSB(Global.cuCOMport);
             }
             else
             {
-                Global1.emcFreqRange = usbLan.emcBenchtopAmplifier.getFrequencyRangeTCP(Global1.cuTCPconnect);
+                Global.emcFreqRange = usbLan.emcBenchtopAmplifier.getFrequencyRangeTCP(Global.cuTCPconnect);
                 System.Threading.Thread.Sleep(10);
-                Global1.emcAttRange = usbLan.emcBenchtopAmplifier.getAttenuationRangeTCP(Global1.cuTCPconnect);
+                Global.emcAttRange = usbLan.emcBenchtopAmplifier.getAttenuationRangeTCP(Global.cuTCPconnect);
             }
         }
 
@@ -1009,13 +1009,13 @@ namespace USB_Control_Panel.ctlInterface
         {
             try
             {
-                if (Global1.isUSBconnect)
+                if (Global.isUSBconnect)
                 { 
-                    Global1.cuCOMport = Global1.openUSBport(Global1.ctlPort, Global1.ctlBaud);
+                    Global.cuCOMport = Global.openUSBport(Global.ctlPort, Global.ctlBaud);
                 }
                 else
                 {
-                    Global1.cuTCPconnect = Global1.openConnectTCP(Global1.localIP, Global1.ctlPort, Global1.ctlBaud);
+                    Global.cuTCPconnect = Global.openConnectTCP(Global.localIP, Global.ctlPort, Global.ctlBaud);
                 }
                 addRecordToStrCtl("Device Connected!");
             }
@@ -1131,7 +1131,7 @@ namespace USB_Control_Panel.ctlInterface
         }
 
         /// <summary>
-        /// Disables the controls of features the device lacks, according to the Global1 feature
+        /// Disables the controls of features the device lacks, according to the Global feature
         /// flags.
         /// </summary>
         private void emcForm_Load(object sender, EventArgs e)
@@ -1140,34 +1140,34 @@ namespace USB_Control_Panel.ctlInterface
             lb_showGain.Visible = false;
             lb_CuGain.Visible = false;
             lb_AgcValue.BackColor = Color.LightGray;
-            if (Global1.LOG_ENABLE == false)
+            if (Global.LOG_ENABLE == false)
             {
                 btReadLog.Enabled = false;
             }
 
             //增益设置初始化
-            if (Global1.AGC_ENABLE == false)
+            if (Global.AGC_ENABLE == false)
             {
                 bt_agc.Enabled = false;
                 lb_alc.Text = "ALC Status";
             }
 
             //输出驻波显示初始化
-            if (Global1.VSWR_ENABLE == false)
+            if (Global.VSWR_ENABLE == false)
             {
                 lb_vswr.Enabled = false;
                 tb_vswr.Enabled = false;
                 lb_vswr_unit.Enabled = false;
             }
             //输入功率显示初始化
-            if (Global1.INPOWER_ENABLE == false)
+            if (Global.INPOWER_ENABLE == false)
             {
                 lb_inpower.Enabled = false;
                 tb_inpower.Enabled = false;
                 lb_inpower_unit.Enabled = false;
             }
             //ALC设置初始化
-            if (Global1.ALC_ENABLE == false)
+            if (Global.ALC_ENABLE == false)
             {
                 // This check runs after the AGC one, so with both ALC and AGC disabled the caption
                 // ends up "AGC Status".
@@ -1180,9 +1180,9 @@ namespace USB_Control_Panel.ctlInterface
         {
             // The mirror check of btALCset_Click: AGC cannot be changed while ALC mode is active
             // and ALC reads ON.
-            if (Global1.ALCorAGC == true && lbALCstatus.Text == "ON")
+            if (Global.ALCorAGC == true && lbALCstatus.Text == "ON")
             {
-                hintsForm formHint = new hintsForm(Global1.formName, "AGC cannot be set when the ALC is ON", Color.Red);
+                hintsForm formHint = new hintsForm(Global.formName, "AGC cannot be set when the ALC is ON", Color.Red);
                 formHint.ShowDialog();
                 return;
             }
@@ -1193,7 +1193,7 @@ namespace USB_Control_Panel.ctlInterface
             if (formAGCset.DialogResult == DialogResult.Yes)
             {
                 operationType = 5;//赋值设置ALC状态，0不操作，1设置射频开关，2设置频率，3设置衰减,4设置ALC状态，5设置AGC状态
-                Global1.pauseQuery = true;
+                Global.pauseQuery = true;
             }
         }
     }
