@@ -142,7 +142,7 @@ namespace USB_Control_Panel.ctlInterface
                 return;
             }
             // The on/off state is taken from the label colour, not from a stored flag.
-            Boolean alcStatus = (lbALCvalue.BackColor == Color.RoyalBlue) ? true : false;
+            Boolean alcStatus = (lbALCvalue.BackColor == Color.RoyalBlue);
             // The number is the label text up to the first space. For example, "12.5 dBm" gives
             // "12.5".
             String alcValue = lbALCvalue.Text.Split(' ')[0];
@@ -278,7 +278,7 @@ namespace USB_Control_Panel.ctlInterface
                                         // Only the exact text "1" counts as raised. A reply with
                                         // fewer fields than expected throws here and counts as a
                                         // failed step.
-                                        boolStatus[j] = (alarmStatus[j] == "1") ? true : false;
+                                        boolStatus[j] = (alarmStatus[j] == "1");
                                     }
                                     ilId.Image = (boolStatus[0] == true) ? Properties.Resources.redLight : Properties.Resources.blueLight;
                                     ilIdIm.Image = (boolStatus[1] == true) ? Properties.Resources.redLight : Properties.Resources.blueLight;
@@ -302,7 +302,7 @@ namespace USB_Control_Panel.ctlInterface
                                     Boolean[] boolStatus = new Boolean[5];
                                     for (int j = 0; j < 5; j++)
                                     {
-                                        boolStatus[j] = (alarmStatus[j] == "1") ? true : false;
+                                        boolStatus[j] = (alarmStatus[j] == "1");
                                     }
                                     ilId.Image = (boolStatus[0] == true) ? Properties.Resources.redLight : Properties.Resources.blueLight;
                                     ilIdIm.Image = (boolStatus[1] == true) ? Properties.Resources.redLight : Properties.Resources.blueLight;
@@ -1186,7 +1186,7 @@ namespace USB_Control_Panel.ctlInterface
                 formHint.ShowDialog();
                 return;
             }
-            Boolean alcStatus = (lb_AgcValue.BackColor == Color.RoyalBlue) ? true : false;
+            Boolean alcStatus = (lb_AgcValue.BackColor == Color.RoyalBlue);
             String alcValue = lb_AgcValue.Text.Split(' ')[0];
             subInterface.SetAgcEMC formAGCset = new subInterface.SetAgcEMC(alcStatus, alcValue);
             formAGCset.ShowDialog();
