@@ -555,7 +555,7 @@ namespace USB_Control_Panel
             // create another remote endpoint 
             IPEndPoint remoteAnyEndPoint = new IPEndPoint(IPAddress.Any, 0);
             // ReceiveFrom overwrites this with each sender's address.
-            EndPoint remotePointEP = (EndPoint)remoteAnyEndPoint;//定义远程Host实体
+            EndPoint remotePointEP = remoteAnyEndPoint;//定义远程Host实体
 
             // set maky receive UDP message
             udpSocket.ReceiveTimeout = 10;
